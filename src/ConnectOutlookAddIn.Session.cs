@@ -194,7 +194,7 @@ namespace ConnectOutlookAddIn
             }
 
             // Pick up values from setup.ini if it exists.
-            string path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase) + "\\setup.ini";
+            string path = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath) + "\\setup.ini";
 	        path = path.Replace("file:\\", "");
 	        if (File.Exists(path))
 	        {
