@@ -734,14 +734,71 @@ namespace ConnectOutlookAddIn
         private PictureBox pictureBox1;
         private Panel panel2;
         private RichTextBox lblInfo;
+        private Label lblUsers;
+        private ListBox lbxUsers;
+        private Label lblMeetingName;
+        private TextBox tbxMeetingName;
 
         public ChooseDelegatorMeeting()
         {
             InitializeComponent();
         }
 
+        private void ChooseDelegatorMeeting_VisibleChanged(object sender, EventArgs e)
+        {
+            if (this.Visible)
+            {
+                Session session = Session.GetSession();
+                Remoting remoting = new Remoting();
+                session.PopulateUsers(remoting.GetConnectUsers());
+                session.SortUsers();
+
+                lbxUsers.Items.Clear();
+                foreach (string user in session.sortedUsers)
+                {
+                    lbxUsers.Items.Add(user);
+                }
+                if (lbxUsers.Items.Count > 0)
+                    lbxUsers.SelectedIndex = 0;
+                tbxMeetingName.Text = string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Creates the room with the on-behalf text and the chosen user's name in its name, so that
+        /// the delegated meetings list finds it, with both users as hosts.
+        /// </summary>
         private void btnSelect_Click(object sender, EventArgs e)
         {
+            Session session = Session.GetSession();
+            if (String.IsNullOrEmpty(tbxMeetingName.Text.Trim()))
+            {
+                MessageBox.Show(session.LoadStringFromResource("EnterMeetingName"), "Adobe Connect Outlook Add-in");
+                return;
+            }
+
+            ConnectUser delegator = session.usersTable[lbxUsers.SelectedItem.ToString()];
+            Remoting remoting = new Remoting();
+            string name = tbxMeetingName.Text + " " + session.LoadStringFromResource("OnBehalfPartialText") + " " + delegator.SUserName;
+            if (!remoting.CreateDelegatedMeeting(name, "", delegator.SUserPrincipalID))
+                return;
+
+            session.PopulateMeetingsWithFolders(remoting.GetUserMeetingsWithFolders());
+            session.CombineMeetingsList(remoting.GetUserMeetings());
+            this.Hide();
+            this.Owner.Show();
+        }
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            this.Hide();
+            this.Owner.Show();
+        }
+
+        private void ChooseDelegatorMeeting_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            e.Cancel = true;
+            button1_Click(sender, e);
         }
 
         /// <summary>
@@ -782,6 +839,10 @@ namespace ConnectOutlookAddIn
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.panel2 = new System.Windows.Forms.Panel();
             this.lblInfo = new System.Windows.Forms.RichTextBox();
+            this.lblUsers = new System.Windows.Forms.Label();
+            this.lbxUsers = new System.Windows.Forms.ListBox();
+            this.lblMeetingName = new System.Windows.Forms.Label();
+            this.tbxMeetingName = new System.Windows.Forms.TextBox();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.panel2.SuspendLayout();
             this.SuspendLayout();
@@ -803,6 +864,7 @@ namespace ConnectOutlookAddIn
             resources.ApplyResources(this.button1, "button1");
             this.button1.Name = "button1";
             this.button1.UseVisualStyleBackColor = true;
+            this.button1.Click += new System.EventHandler(this.button1_Click);
             // 
             // pictureBox1
             // 
@@ -828,10 +890,34 @@ namespace ConnectOutlookAddIn
             this.lblInfo.Name = "lblInfo";
             this.lblInfo.ReadOnly = true;
             // 
+            // lblUsers
+            // 
+            resources.ApplyResources(this.lblUsers, "lblUsers");
+            this.lblUsers.Name = "lblUsers";
+            // 
+            // lbxUsers
+            // 
+            resources.ApplyResources(this.lbxUsers, "lbxUsers");
+            this.lbxUsers.Name = "lbxUsers";
+            // 
+            // lblMeetingName
+            // 
+            resources.ApplyResources(this.lblMeetingName, "lblMeetingName");
+            this.lblMeetingName.Name = "lblMeetingName";
+            // 
+            // tbxMeetingName
+            // 
+            resources.ApplyResources(this.tbxMeetingName, "tbxMeetingName");
+            this.tbxMeetingName.Name = "tbxMeetingName";
+            // 
             // ChooseDelegatorMeeting
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.lblUsers);
+            this.Controls.Add(this.lbxUsers);
+            this.Controls.Add(this.lblMeetingName);
+            this.Controls.Add(this.tbxMeetingName);
             this.Controls.Add(this.panel2);
             this.Controls.Add(this.button1);
             this.Controls.Add(this.btnSelect);
@@ -840,6 +926,8 @@ namespace ConnectOutlookAddIn
             this.MaximizeBox = false;
             this.Name = "ChooseDelegatorMeeting";
             this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.ChooseDelegatorMeeting_HelpRequested);
+            this.VisibleChanged += new System.EventHandler(this.ChooseDelegatorMeeting_VisibleChanged);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ChooseDelegatorMeeting_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.panel2.ResumeLayout(false);
             this.ResumeLayout(false);

@@ -309,7 +309,7 @@ namespace ConnectOutlookAddIn
                     if (account.Session.CurrentUser.Address == outlookApp.Session.CurrentUser.Address)
                     {
                         Microsoft.Office.Interop.Outlook.AppointmentItem olMeeting = (Microsoft.Office.Interop.Outlook.AppointmentItem)outlookApp.ActiveInspector().CurrentItem;
-                        var delegatedMeetingsForm = new DelegatedMeetings();
+                        var delegatedMeetingsForm = new InvitationsMeetingRooms();
                         delegatedMeetingsForm.isDelegate = true;
                         delegatedMeetingsForm.ribbonFlag = true;
                         delegatedMeetingsForm.ribbonFlag = true;
