@@ -56,7 +56,7 @@ namespace MeetingServer
 
         string RoomUrl(Sco sco, Call call)
         {
-            return "http://" + call.Authority + sco.UrlPath;
+            return call.Scheme + "://" + call.Authority + sco.UrlPath;
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ namespace MeetingServer
         readonly Data data;
         readonly Dictionary<string, string> sessions = new Dictionary<string, string>(); // cookie -> user id or null
         readonly List<TcpClient> tlsConnections = new List<TcpClient>();
+        readonly HashSet<int> tlsBackendPorts = new HashSet<int>(); // local ports of forwarded TLS connections
         HttpListener http;
         TcpListener tls;
         X509Certificate2 certificate;
@@ -194,11 +195,14 @@ namespace MeetingServer
         void Forward(TcpClient client)
         {
             var backend = new TcpClient();
+            int backendPort = -1;
             try
             {
                 var ssl = new SslStream(client.GetStream(), false);
                 ssl.AuthenticateAsServer(certificate, false, SslProtocols.Tls12 | SslProtocols.Tls11 | SslProtocols.Tls, false);
                 backend.Connect(IPAddress.Loopback, HttpPort);
+                backendPort = ((IPEndPoint)backend.Client.LocalEndPoint).Port;
+                lock (tlsConnections) tlsBackendPorts.Add(backendPort);
                 var plain = backend.GetStream();
                 // Each direction closes both sockets when it ends, which ends the other one.
                 var back = new Thread(() => { Pump(plain, ssl); client.Close(); backend.Close(); }) { IsBackground = true };
@@ -213,7 +217,11 @@ namespace MeetingServer
             {
                 client.Close();
                 backend.Close();
-                lock (tlsConnections) tlsConnections.Remove(client);
+                lock (tlsConnections)
+                {
+                    tlsConnections.Remove(client);
+                    tlsBackendPorts.Remove(backendPort);
+                }
             }
         }
 
@@ -229,8 +237,7 @@ namespace MeetingServer
                     to.Flush();
                 }
             }
-            catch (IOException) { }
-            catch (ObjectDisposedException) { }
+            catch (Exception) { } // the other side closed; the caller closes both sockets
         }
 
         // ---- HTTP requests ----
@@ -241,6 +248,7 @@ namespace MeetingServer
             public NameValueCollection Params = new NameValueCollection();
             public string Session;      // from the session parameter or the BREEZESESSION cookie
             public string Authority;    // host:port the client asked for
+            public string Scheme;       // "https" when the request came through the TLS port
             public string NewCookie;    // set when the reply creates a session
         }
 
@@ -265,6 +273,8 @@ namespace MeetingServer
                 }
                 call.Session = call.Params["session"] ?? CookieValue(request.Headers["Cookie"], "BREEZESESSION");
                 call.Authority = request.Headers["Host"] ?? request.Url.Authority;
+                lock (tlsConnections)
+                    call.Scheme = tlsBackendPorts.Contains(request.RemoteEndPoint.Port) ? "https" : "http";
 
                 int status = 200;
                 string contentType, text;
