@@ -20,6 +20,8 @@ namespace MeetingServer
     public partial class Server : IDisposable
     {
         public const string DefaultCertificatePassword = "meetingserver";
+        /// <summary>The session cookie's name, as the add-in sets it after common-info (Remoting.LogIn).</summary>
+        public const string SessionCookieName = "BREEZESESSION";
 
         readonly object sync = new object();
         readonly Data data;
@@ -246,7 +248,7 @@ namespace MeetingServer
         class Call
         {
             public NameValueCollection Params = new NameValueCollection();
-            public string Session;      // from the session parameter or the BREEZESESSION cookie
+            public string Session;      // from the session parameter or the session cookie
             public string Authority;    // host:port the client asked for
             public string Scheme;       // "https" when the request came through the TLS port
             public string NewCookie;    // set when the reply creates a session
@@ -271,7 +273,7 @@ namespace MeetingServer
                     if ((request.ContentType ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
                         ParseForm(body, call.Params);
                 }
-                call.Session = call.Params["session"] ?? CookieValue(request.Headers["Cookie"], "BREEZESESSION");
+                call.Session = call.Params["session"] ?? CookieValue(request.Headers["Cookie"], SessionCookieName);
                 call.Authority = request.Headers["Host"] ?? request.Url.Authority;
                 lock (tlsConnections)
                     call.Scheme = tlsBackendPorts.Contains(request.RemoteEndPoint.Port) ? "https" : "http";
@@ -293,7 +295,7 @@ namespace MeetingServer
                 }
 
                 if (call.NewCookie != null)
-                    response.Headers.Add("Set-Cookie", "BREEZESESSION=" + call.NewCookie + "; path=/; HttpOnly");
+                    response.Headers.Add("Set-Cookie", SessionCookieName + "=" + call.NewCookie + "; path=/; HttpOnly");
                 var bytes = new UTF8Encoding(false).GetBytes(text);
                 response.StatusCode = status;
                 response.ContentType = contentType;
