@@ -6,5 +6,14 @@ cd "$(dirname "$0")/.."
 bash stubs/MeetingServer/make-cert.sh > /dev/null   # the stand-in's TLS certificate, trusted by Mono
 dotnet build ConnectOutlookAddIn.slnx -nologo -v q
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+results="$(mktemp -d)/results.xml"
 export MONO_IOMAP=all HOME="$(mktemp -d)"
-xvfb-run -a mono "$runner" tests/ConnectOutlookAddIn.Tests/bin/Debug/net48/ConnectOutlookAddIn.Tests.dll -noshadow -parallel none "$@"
+# Mono's WinForms may crash while finalizing the dialogs at exit, after the results are written:
+# the results file decides.
+timeout 1800 xvfb-run -a mono "$runner" tests/ConnectOutlookAddIn.Tests/bin/Debug/net48/ConnectOutlookAddIn.Tests.dll \
+    -noshadow -noappdomain -parallel none -xml "$results" "$@" 2>&1 | grep -v '^\s*at \|GDI+\|UnhandledException' || true
+passed=$(grep -o 'passed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
+failed=$(grep -o 'failed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
+errors=$(grep -o 'errors="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
+echo "$passed passed, $((failed + errors)) failed"
+[ "$passed" -gt 0 ] && [ "$failed" = 0 ] && [ "$errors" = 0 ]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Net.Security;
@@ -13,7 +14,7 @@ using System.Threading;
 namespace MeetingServer
 {
     /// <summary>
-    /// The stand-in server: plain HTTP through HttpListener on 127.0.0.1, and optionally the same
+    /// The stand-in server: plain HTTP (one request per connection) on 127.0.0.1, and optionally the same
     /// site over TLS on a second port (TLS is ended here and the bytes are passed to the HTTP
     /// port). State lives in memory, starting from the data file.
     /// </summary>
@@ -28,7 +29,7 @@ namespace MeetingServer
         readonly Dictionary<string, string> sessions = new Dictionary<string, string>(); // cookie -> user id or null
         readonly List<TcpClient> tlsConnections = new List<TcpClient>();
         readonly HashSet<int> tlsBackendPorts = new HashSet<int>(); // local ports of forwarded TLS connections
-        HttpListener http;
+        TcpListener http;
         TcpListener tls;
         X509Certificate2 certificate;
         int nextScoId;
@@ -101,25 +102,9 @@ namespace MeetingServer
                 certificate = new X509Certificate2(CertificatePath, CertificatePassword);
             }
 
-            for (int attempt = 0; ; attempt++)
-            {
-                int port = httpPort != 0 ? httpPort : FreePort();
-                var listener = new HttpListener();
-                listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-                listener.Prefixes.Add("http://localhost:" + port + "/");
-                try
-                {
-                    listener.Start();
-                    http = listener;
-                    HttpPort = port;
-                    break;
-                }
-                catch (HttpListenerException)
-                {
-                    listener.Close();
-                    if (httpPort != 0 || attempt >= 5) throw;
-                }
-            }
+            http = new TcpListener(IPAddress.Loopback, httpPort);
+            http.Start();
+            HttpPort = ((IPEndPoint)http.LocalEndpoint).Port;
             new Thread(HttpLoop) { IsBackground = true, Name = "http" }.Start(http);
 
             if (tlsPort >= 0)
@@ -149,7 +134,7 @@ namespace MeetingServer
                 foreach (var c in tlsConnections) c.Close();
                 tlsConnections.Clear();
             }
-            if (h != null) h.Close();
+            if (h != null) h.Stop();
             TlsPort = -1;
         }
 
@@ -158,24 +143,15 @@ namespace MeetingServer
             Stop();
         }
 
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         void HttpLoop(object state)
         {
-            var listener = (HttpListener)state;
+            var listener = (TcpListener)state;
             while (true)
             {
-                HttpListenerContext context;
-                try { context = listener.GetContext(); }
+                TcpClient client;
+                try { client = listener.AcceptTcpClient(); }
                 catch { return; } // stopped
-                ThreadPool.QueueUserWorkItem(_ => Handle(context));
+                new Thread(() => Handle(client)) { IsBackground = true }.Start();
             }
         }
 
@@ -254,60 +230,93 @@ namespace MeetingServer
             public string NewCookie;    // set when the reply creates a session
         }
 
-        void Handle(HttpListenerContext context)
+        void Handle(TcpClient client)
         {
-            var request = context.Request;
-            var response = context.Response;
-            try
+            using (client)
             {
-                var raw = request.RawUrl ?? "/";
-                int q = raw.IndexOf('?');
-                var path = q >= 0 ? raw.Substring(0, q) : raw;
-                var call = new Call();
-                ParseForm(q >= 0 ? raw.Substring(q + 1) : "", call.Params);
-                if (request.HttpMethod == "POST" && request.HasEntityBody)
+                client.ReceiveTimeout = 10000;
+                var stream = client.GetStream();
+                int status = 500;
+                string contentType = "text/plain", text = "", cookie = null;
+                try
                 {
-                    string body;
-                    using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
-                        body = reader.ReadToEnd();
-                    if ((request.ContentType ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
-                        ParseForm(body, call.Params);
-                }
-                call.Session = call.Params["session"] ?? CookieValue(request.Headers["Cookie"], SessionCookieName);
-                call.Authority = request.Headers["Host"] ?? request.Url.Authority;
-                lock (tlsConnections)
-                    call.Scheme = tlsBackendPorts.Contains(request.RemoteEndPoint.Port) ? "https" : "http";
+                    // The request line and headers, then a form body of Content-Length bytes.
+                    var head = new StringBuilder();
+                    while (!head.ToString().EndsWith("\r\n\r\n"))
+                    {
+                        int b = stream.ReadByte();
+                        if (b < 0) return;
+                        head.Append((char)b);
+                    }
+                    var lines = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    var requestLine = lines[0].Split(' ');
+                    var headers = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
+                    foreach (var line in lines.Skip(1))
+                    {
+                        int colon = line.IndexOf(':');
+                        if (colon > 0) headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+                    }
+                    if (string.Equals(headers["Expect"], "100-continue", StringComparison.OrdinalIgnoreCase))
+                        Send(stream, "HTTP/1.1 100 Continue\r\n\r\n", new byte[0]);
+                    var body = new byte[int.Parse(headers["Content-Length"] ?? "0")];
+                    for (int read = 0; read < body.Length; )
+                    {
+                        int n = stream.Read(body, read, body.Length - read);
+                        if (n <= 0) return;
+                        read += n;
+                    }
 
-                int status = 200;
-                string contentType, text;
-                var lowerPath = path.ToLowerInvariant();
-                if (lowerPath == "/api/xml")
-                {
-                    contentType = "text/xml; charset=utf-8";
-                    lock (sync) text = Api(call);
-                    WriteLog(request.HttpMethod + " action=" + call.Params["action"]);
+                    var raw = requestLine[1];
+                    int q = raw.IndexOf('?');
+                    var path = q >= 0 ? raw.Substring(0, q) : raw;
+                    var call = new Call();
+                    ParseForm(q >= 0 ? raw.Substring(q + 1) : "", call.Params);
+                    if ((headers["Content-Type"] ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
+                        ParseForm(Encoding.UTF8.GetString(body), call.Params);
+                    call.Session = call.Params["session"] ?? CookieValue(headers["Cookie"], SessionCookieName);
+                    call.Authority = headers["Host"] ?? ("127.0.0.1:" + HttpPort);
+                    lock (tlsConnections)
+                        call.Scheme = tlsBackendPorts.Contains(((IPEndPoint)client.Client.RemoteEndPoint).Port) ? "https" : "http";
+
+                    status = 200;
+                    var lowerPath = path.ToLowerInvariant();
+                    if (lowerPath == "/api/xml")
+                    {
+                        contentType = "text/xml; charset=utf-8";
+                        lock (sync) text = Api(call);
+                        WriteLog(requestLine[0] + " action=" + call.Params["action"]);
+                    }
+                    else
+                    {
+                        contentType = "text/html; charset=utf-8";
+                        lock (sync) text = Page(lowerPath, call, out status);
+                        WriteLog(requestLine[0] + " " + path + " " + status);
+                    }
+                    cookie = call.NewCookie;
                 }
-                else
+                catch (Exception e)
                 {
-                    contentType = "text/html; charset=utf-8";
-                    lock (sync) text = Page(lowerPath, call, out status);
-                    WriteLog(request.HttpMethod + " " + path + " " + status);
+                    WriteLog("error: " + e);
+                    status = 500;
                 }
 
-                if (call.NewCookie != null)
-                    response.Headers.Add("Set-Cookie", SessionCookieName + "=" + call.NewCookie + "; path=/; HttpOnly");
-                var bytes = new UTF8Encoding(false).GetBytes(text);
-                response.StatusCode = status;
-                response.ContentType = contentType;
-                response.ContentLength64 = bytes.Length;
-                response.OutputStream.Write(bytes, 0, bytes.Length);
-                response.Close();
+                try
+                {
+                    var bytes = new UTF8Encoding(false).GetBytes(text);
+                    Send(stream, "HTTP/1.1 " + status + (status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + contentType +
+                        "\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n" +
+                        (cookie != null ? "Set-Cookie: " + SessionCookieName + "=" + cookie + "; path=/; HttpOnly\r\n" : "") + "\r\n", bytes);
+                }
+                catch (IOException) { } // the client went away
             }
-            catch (Exception e)
-            {
-                WriteLog("error: " + e);
-                try { response.StatusCode = 500; response.Close(); } catch { }
-            }
+        }
+
+        static void Send(Stream stream, string head, byte[] body)
+        {
+            var bytes = Encoding.ASCII.GetBytes(head);
+            stream.Write(bytes, 0, bytes.Length);
+            stream.Write(body, 0, body.Length);
+            stream.Flush();
         }
 
         /// <summary>Adds a=b&amp;c=d pairs (URL-decoded, '+' as space); repeated names keep every value.</summary>

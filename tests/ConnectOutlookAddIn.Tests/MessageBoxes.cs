@@ -50,10 +50,12 @@ namespace ConnectOutlookAddIn.Tests
                 Form[] forms;
                 try { forms = Application.OpenForms.Cast<Form>().ToArray(); }
                 catch { continue; }
-                foreach (Form form in forms.Where(f => f.GetType().Name == "MessageBoxForm" && f.IsHandleCreated && f.Visible && !closed.Contains(f)))
+                foreach (Form form in forms.Where(f => f.GetType().Name == "MessageBoxForm" && f.IsHandleCreated && f.Visible))
                 {
-                    closed.Add(form);
-                    lock (shown) shown.Add((string)textField.GetValue(form));
+                    // Answered again on each pass until it closes: an answer given while the box
+                    // still starts up can be lost.
+                    if (closed.Add(form))
+                        lock (shown) shown.Add((string)textField.GetValue(form));
                     DialogResult answer = form.Controls.Count > 1 ? Answer : DialogResult.OK;
                     form.BeginInvoke((MethodInvoker)delegate { form.DialogResult = answer; });
                 }

@@ -10,13 +10,12 @@ namespace ConnectOutlookAddIn.Tests
     /// </summary>
     public class ServerTests : IDisposable
     {
-        readonly MeetingServer.Server server = new MeetingServer.Server();
+        readonly MeetingServer.Server server = AddInHost.Server;
         readonly Session session = Session.GetSession();
         readonly Remoting remoting = new Remoting();
 
         public ServerTests()
         {
-            server.Start(0, -1);
             session.AlwaysUseSSL = false;
             session.config = XMLConfig.InitConfigXML();
             MessageBoxes.Take();
@@ -25,7 +24,6 @@ namespace ConnectOutlookAddIn.Tests
         public void Dispose()
         {
             session.AlwaysUseSSL = false;
-            server.Stop();
         }
 
         void SignIn(string login, string password, string address)
@@ -134,8 +132,6 @@ namespace ConnectOutlookAddIn.Tests
             Assert.Contains("Alice Archer (alice@example.com)", invitation);
             Assert.Contains("\nhttp://" + server.HttpAddress + "/alice-weekly/\n", invitation);
 
-            session.AlwaysUseSSL = true;
-            Assert.Contains("\nhttps://" + server.HttpAddress + "/alice-weekly/\n", session.CreateDefaultInvitationForMeeting("Alice Weekly"));
         }
 
         [Fact]
@@ -154,12 +150,11 @@ namespace ConnectOutlookAddIn.Tests
         [Fact]
         public void SignInWorksOverTls()
         {
-            server.Stop();
-            server.Start(0, 0);
             session.AlwaysUseSSL = true;
 
-            Assert.True(remoting.LogIn("alice@example.com", "alice-pass", server.TlsAddress));
+            SignIn("alice@example.com", "alice-pass", server.TlsAddress);
             Assert.Equal("Alice Archer", session.StrFullName);
+            Assert.Contains("\nhttps://" + server.TlsAddress + "/alice-weekly/\n", session.CreateDefaultInvitationForMeeting("Alice Weekly"));
         }
 
         [Fact]

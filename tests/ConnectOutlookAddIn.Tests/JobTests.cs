@@ -1,0 +1,94 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Win32;
+using Xunit;
+using static ConnectOutlookAddIn.Tests.AddInHost;
+
+namespace ConnectOutlookAddIn.Tests
+{
+    /// <summary>
+    /// The jobs a user runs, through the add-in's dialogs, ribbon and toolbar as ThisAddIn joins
+    /// them in the host stand-in, against the meeting-server stand-in.
+    /// </summary>
+    [TestCaseOrderer("ConnectOutlookAddIn.Tests.ByName", "ConnectOutlookAddIn.Tests")]
+    public class JobTests
+    {
+        readonly Session session = Session.GetSession();
+
+        [Fact]
+        public void J01_StartupReadsTheSettingsAndJoinsTheDialogs()
+        {
+            ThisAddIn addIn = AddIn;
+
+            Assert.Equal(Server.HttpAddress, session.CurrentServer);
+            Assert.Equal("Alice Weekly", session.DefaultMeetingRoom.Name);
+            Assert.True(Ui(() => addIn.WelcomeScreen.Visible));
+            Assert.Same(addIn.EditSettings, addIn.WelcomeScreen.OwnedForms[0]);
+            Assert.IsType<ChangeConnectServer>(addIn.EditSettings.OwnedForms[0]);
+            Assert.IsType<CreateMeetingRoom>(MyMeetings.OwnedForms[0]);
+            Assert.Same(addIn.customizeInvitations, MyMeetings.OwnedForms[1]);
+            Assert.IsType<ChooseDelegatorMeeting>(MyMeetings.OwnedForms[2]);
+            Assert.IsType<EditAudioDetails>(addIn.customizeInvitations.OwnedForms[0]);
+            Assert.Equal(3, App.ActiveExplorer().CommandBarButtons.Count);
+            Assert.True(App.ActiveExplorer().CommandBarButtons.All(b => b.Enabled));
+        }
+
+        [Fact]
+        public void J02_WelcomeScreenOpensPreferencesAndCanBeTurnedOff()
+        {
+            AddinWelcomeScreen welcome = AddIn.WelcomeScreen;
+            Ui(() => welcome.Show());
+            Click(welcome, "btnCancel");
+            Assert.False(Ui(() => welcome.Visible || AddIn.EditSettings.Visible));
+
+            Ui(() => { welcome.Show(); Field<CheckBox>(welcome, "chbDontshow").Checked = true; });
+            Click(welcome, "btnOK");
+
+            Assert.True(Ui(() => !welcome.Visible && AddIn.EditSettings.Visible));
+            Assert.Equal("True", session.config.DocumentElement.SelectSingleNode("dontshowwelcome").InnerText);
+            session.Start();
+            Assert.False(session.bAdminShowWelcomeScreen);
+            Click(AddIn.EditSettings, "btnCancel");
+            Registry.CurrentUser.CreateSubKey(SettingsKey).DeleteValue("displaywelcomescreen");
+        }
+
+        [Fact]
+        public void J03_PreferencesSignsInWritesTheConfigAndStoresTheLogin()
+        {
+            EditAdobeConnectSettings preferences = AddIn.EditSettings;
+            Ui(() => Ribbon.Preferences(null));
+            Ui(() =>
+            {
+                Field<RichTextBox>(preferences, "textBoxLogin").Text = "bob@example.com";
+                Field<TextBox>(preferences, "textBoxPassword").Text = "wrong";
+            });
+            Click(preferences, "btnLogin");
+            WaitFor(() => Field<PictureBox>(preferences, "pbFailed").Visible && Field<Button>(preferences, "btnLogin").Enabled, "the failure icon");
+            Assert.Equal(new[] { session.LoadStringFromResource("LoginError") }, MessageBoxes.Take(1));
+
+            Ui(() => Field<TextBox>(preferences, "textBoxPassword").Text = "bob-pass");
+            Click(preferences, "btnLogin");
+            WaitFor(() => Field<PictureBox>(preferences, "pbSuccess").Visible, "the success icon");
+            var config = new XmlDocument();
+            config.Load(ConfigFile("bob@example.com"));
+            Assert.Equal(Server.HttpAddress, XMLConfig.GetDefaultServerFromXML(config));
+
+            Ui(() => Field<CheckBox>(preferences, "checkBoxAlwaysUseSSL").Checked = true);
+            Click(preferences, "btnOK");
+            Assert.Equal("bob@example.com", session.GetUserNameFromRegistry());
+            Assert.Equal("bob-pass", session.GetUserPasswordFromRegistry());
+            config.Load(ConfigFile("bob@example.com"));
+            Assert.True(XMLConfig.GetSSLFlag(ref config));
+
+            Ui(() => { preferences.Show(); Field<RichTextBox>(preferences, "textBoxLogin").Text = "someone@example.com"; });
+            Click(preferences, "btnCancel");
+            Assert.Equal("bob@example.com", Ui(() => Field<RichTextBox>(preferences, "textBoxLogin").Text));
+
+            session.AlwaysUseSSL = false;
+            StoreLogin("alice@example.com", "alice-pass");
+            Ui(() => Field<RichTextBox>(preferences, "textBoxLogin").Text = "alice@example.com");
+        }
+    }
+}
