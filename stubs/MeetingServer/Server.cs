@@ -14,7 +14,7 @@ using System.Threading;
 namespace MeetingServer
 {
     /// <summary>
-    /// The stand-in server: plain HTTP (one request per connection) on 127.0.0.1, and optionally the same
+    /// The stand-in server: plain HTTP on 127.0.0.1, and optionally the same
     /// site over TLS on a second port (TLS is ended here and the bytes are passed to the HTTP
     /// port). State lives in memory, starting from the data file.
     /// </summary>
@@ -234,8 +234,18 @@ namespace MeetingServer
         {
             using (client)
             {
-                client.ReceiveTimeout = 10000;
+                // Requests on one connection, one after the other, until the client closes it; an
+                // idle connection is closed after longer than the client keeps it.
+                client.ReceiveTimeout = 150000;
                 var stream = client.GetStream();
+                while (HandleOne(client, stream)) { }
+            }
+        }
+
+        /// <summary>Reads one request and answers it; false when the connection is done.</summary>
+        bool HandleOne(TcpClient client, NetworkStream stream)
+        {
+            {
                 int status = 500;
                 string contentType = "text/plain", text = "", cookie = null;
                 try
@@ -245,7 +255,7 @@ namespace MeetingServer
                     while (!head.ToString().EndsWith("\r\n\r\n"))
                     {
                         int b = stream.ReadByte();
-                        if (b < 0) return;
+                        if (b < 0) return false;
                         head.Append((char)b);
                     }
                     var lines = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
@@ -262,7 +272,7 @@ namespace MeetingServer
                     for (int read = 0; read < body.Length; )
                     {
                         int n = stream.Read(body, read, body.Length - read);
-                        if (n <= 0) return;
+                        if (n <= 0) return false;
                         read += n;
                     }
 
@@ -294,6 +304,7 @@ namespace MeetingServer
                     }
                     cookie = call.NewCookie;
                 }
+                catch (IOException) { return false; } // closed or idle too long
                 catch (Exception e)
                 {
                     WriteLog("error: " + e);
@@ -304,10 +315,11 @@ namespace MeetingServer
                 {
                     var bytes = new UTF8Encoding(false).GetBytes(text);
                     Send(stream, "HTTP/1.1 " + status + (status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + contentType +
-                        "\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n" +
+                        "\r\nContent-Length: " + bytes.Length + "\r\n" +
                         (cookie != null ? "Set-Cookie: " + SessionCookieName + "=" + cookie + "; path=/; HttpOnly\r\n" : "") + "\r\n", bytes);
+                    return true;
                 }
-                catch (IOException) { } // the client went away
+                catch (IOException) { return false; } // the client went away
             }
         }
 

@@ -13,7 +13,7 @@ namespace ConnectOutlookAddIn.Tests
     /// them in the host stand-in, against the meeting-server stand-in.
     /// </summary>
     [TestCaseOrderer("ConnectOutlookAddIn.Tests.ByName", "ConnectOutlookAddIn.Tests")]
-    public class JobTests
+    public partial class JobTests
     {
         readonly Session session = Session.GetSession();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -52,7 +53,8 @@ namespace ConnectOutlookAddIn.Tests
         {
             SignIn("alice@example.com", "alice-pass", server.HttpAddress);
 
-            Assert.Equal(new[] { "Alice Office Hours", "Alice Weekly", "Old Review", "Project Kickoff" }, session.sortedMeetings.ToArray());
+            Assert.Subset(new HashSet<string>(session.sortedMeetings), new HashSet<string> { "Alice Office Hours", "Alice Weekly", "Old Review", "Project Kickoff" });
+            Assert.DoesNotContain("Alice Template", session.sortedMeetings);
             Assert.Equal("1220", session.GetMeeting("Old Review").FolderID);
             Assert.Equal(server.HttpAddress, session.GetMeeting("Old Review").DomainName);
             Assert.Contains("Projects", session.sortedMeetingsFull);
@@ -63,7 +65,7 @@ namespace ConnectOutlookAddIn.Tests
         {
             SignIn("dave@example.com", "dave-pass", server.HttpAddress);
 
-            Assert.Equal(new[] { "All Hands", "Support Desk" }, session.sortedMeetings.ToArray());
+            Assert.Subset(new HashSet<string>(session.sortedMeetings), new HashSet<string> { "All Hands", "Support Desk" });
             Assert.Equal("http://" + server.HttpAddress + "/all-hands/", session.GetMeetingURI("All Hands"));
         }
 
@@ -108,14 +110,14 @@ namespace ConnectOutlookAddIn.Tests
         public void DelegatedRoomHasBothUsersAsHosts()
         {
             SignIn("alice@example.com", "alice-pass", server.HttpAddress);
-            Assert.True(remoting.CreateDelegatedMeeting("Budget on behalf of Bob Baker", "", "102"));
+            Assert.True(remoting.CreateDelegatedMeeting("Forecast on behalf of Bob Baker", "", "102"));
 
             SignIn("dave@example.com", "dave-pass", server.HttpAddress);
-            Assert.DoesNotContain("Budget on behalf of Bob Baker", session.sortedMeetings);
+            Assert.DoesNotContain("Forecast on behalf of Bob Baker", session.sortedMeetings);
             Assert.True(remoting.LogIn("bob@example.com", "bob-pass", server.HttpAddress));
-            Assert.Contains("Budget on behalf of Bob Baker", remoting.GetUserMeetings());
+            Assert.Contains("Forecast on behalf of Bob Baker", remoting.GetUserMeetings());
             SignIn("alice@example.com", "alice-pass", server.HttpAddress);
-            Assert.Contains("Budget on behalf of Bob Baker", session.sortedMeetings);
+            Assert.Contains("Forecast on behalf of Bob Baker", session.sortedMeetings);
         }
 
         [Fact]

@@ -1,0 +1,208 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using static ConnectOutlookAddIn.Tests.AddInHost;
+using Outlook = Microsoft.Office.Interop.Outlook;
+
+namespace ConnectOutlookAddIn.Tests
+{
+    /// <summary>
+    /// The room jobs, in a user's order: change server, My Meetings, invitations, audio, room
+    /// creation, the ribbon, the toolbar and delegation.
+    /// </summary>
+    public partial class JobTests
+    {
+        static void OpenMyMeetings()
+        {
+            Ui(() => MyMeetings.Show());
+            WaitFor(() => !Field<Panel>(MyMeetings, "panel1").Visible && Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Count > 0, "the room tree");
+        }
+
+        static void Select(TreeView tree, string scoId)
+        {
+            Ui(() => tree.SelectedNode = tree.Nodes.Find(scoId, true)[0]);
+        }
+
+        [Fact]
+        public void J04_ChangeServerMakesTheChoiceCurrentUnlessLocked()
+        {
+            EditAdobeConnectSettings preferences = AddIn.EditSettings;
+            var change = (ChangeConnectServer)preferences.OwnedForms[0];
+            Ui(() => preferences.Show());
+            Click(preferences, "btnEditServer");
+            Ui(() => Field<ComboBox>(change, "cbxServers").Text = "other.example:9000");
+            Click(change, "btnOK");
+
+            Assert.Equal("other.example:9000", session.CurrentServer);
+            Assert.Contains("other.example:9000", session.servers);
+            Assert.Equal("other.example:9000", Ui(() => Field<RichTextBox>(preferences, "textBoxServer").Text));
+
+            session.bAdminChangeServer = false;
+            Ui(() => change.Show());
+            Assert.False(Ui(() => Field<ComboBox>(change, "cbxServers").Enabled));
+            Click(change, "btnCancel");
+            session.bAdminChangeServer = true;
+            session.CurrentServer = Server.HttpAddress;
+            Ui(() => preferences.Hide());
+        }
+
+        [Fact]
+        public void J05_MyMeetingsListsTheRoomsAndSavesTheDefault()
+        {
+            EditAdobeConnectSettings preferences = AddIn.EditSettings;
+            StoreLogin("alice@example.com", "alice-pass");
+            session.CurrentServer = Server.HttpAddress;
+            Ui(() =>
+            {
+                preferences.Show();
+                Field<RichTextBox>(preferences, "textBoxLogin").Text = "alice@example.com";
+                Field<TextBox>(preferences, "textBoxPassword").Text = "alice-pass";
+            });
+            Click(preferences, "btnEditDefaultRoom");
+            WaitFor(() => MyMeetings.Visible, "My Meetings");
+            OpenMyMeetings();
+            TreeView tree = Field<TreeView>(MyMeetings, "lbxMeetings");
+
+            Assert.Equal("Old Review", Ui(() => tree.Nodes.Find("1221", true)[0].Text));
+            Assert.Equal("Archive", Ui(() => tree.Nodes.Find("1221", true)[0].Parent.Text));
+            Select(tree, "1202");
+            Click(MyMeetings, "btnSetDefault");
+            Assert.Equal("Alice Office Hours", session.DefaultMeetingRoom.Name);
+
+            // Type-ahead: no room starts with 'n', so the nearest one is selected.
+            var key = new KeyPressEventArgs('n');
+            Ui(() => typeof(EditMyMeetings).GetMethod("OnTreeKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MyMeetings, new object[] { tree, key }));
+            Assert.True(key.Handled);
+            Assert.Equal("Old Review", Ui(() => tree.SelectedNode.Text));
+
+            Click(MyMeetings, "btnOK");
+            Assert.True(Ui(() => preferences.Visible && !MyMeetings.Visible));
+            Assert.Equal("Alice Office Hours", XMLConfig.GetDefaultMeetingRoomFromXML(session.config, Server.HttpAddress));
+            Assert.Equal(Server.HttpAddress, XMLConfig.GetDefaultServerFromXML(session.config));
+            Ui(() => preferences.Hide());
+        }
+
+        [Fact]
+        public void J06_CustomizeInvitationShowsAndStoresTheRoomsInvitation()
+        {
+            OpenMyMeetings();
+            Select(Field<TreeView>(MyMeetings, "lbxMeetings"), "1201");
+            Click(MyMeetings, "btnCustomizeInvitations");
+            RichTextBox invitation = Field<RichTextBox>(AddIn.customizeInvitations, "tbxInvitation");
+            WaitFor(() => invitation.Text.Contains("Alice Weekly") && invitation.Enabled, "the default invitation");
+
+            Assert.Contains(session.LoadStringFromResource("ConfNumber") + " +1-555-0100", Ui(() => invitation.Text));
+            Ui(() => invitation.Text = "Edited: " + invitation.Text);
+            Click(AddIn.customizeInvitations, "btnOK");
+            Assert.StartsWith("Edited: ", XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, "Alice Weekly"));
+            Assert.True(Ui(() => MyMeetings.Visible));
+        }
+
+        [Fact]
+        public void J07_AudioDetailsRewriteTheInvitationsAudioLines()
+        {
+            OpenMyMeetings();
+            Select(Field<TreeView>(MyMeetings, "lbxMeetings"), "1201");
+            Click(MyMeetings, "btnCustomizeInvitations");
+            Click(AddIn.customizeInvitations, "btnEditAudio");
+            var audio = (EditAudioDetails)AddIn.customizeInvitations.OwnedForms[0];
+            Assert.Equal("+1-555-0100", Ui(() => Field<TextBox>(audio, "tbxConfNumber").Text));
+
+            Ui(() =>
+            {
+                Field<TextBox>(audio, "tbxConfNumber").Text = "+1-555-7777";
+                Field<TextBox>(audio, "tbxParticipantCode").Text = "4242";
+            });
+            Click(audio, "btnOK");
+
+            string text = Ui(() => Field<RichTextBox>(AddIn.customizeInvitations, "tbxInvitation").Text);
+            Assert.Contains("\n" + session.LoadStringFromResource("ConfNumber") + " +1-555-7777\n", text);
+            Assert.Contains("\n" + session.LoadStringFromResource("ParticipantCode") + " 4242\n", text);
+            Assert.DoesNotContain("+1-555-0100", text);
+            Click(AddIn.customizeInvitations, "btnCancel");
+            Ui(() => MyMeetings.Hide());
+        }
+
+        [Fact]
+        public void J09_RibbonFillsTheOpenAppointmentAndHidesRoomButtonsInSharedCalendars()
+        {
+            SignIn("alice@example.com", "alice-pass");
+            session.DefaultMeetingRoom = session.GetMeeting("Alice Office Hours");
+            var item = Ui(() => (Outlook.AppointmentItem)App.CreateItem(Outlook.OlItemType.olAppointmentItem));
+            Ui(() => item.Display(false));
+            Outlook.Inspector inspector = item.GetInspector;
+
+            Assert.Equal(Properties.Resources.AddRoom_Label, Ui(() => inspector.RibbonButtonLabel("AddMyMeetingRoom")));
+            Assert.True(Ui(() => inspector.RibbonButtonVisible("AddMyMeetingRoom")));
+            inspector.ClickRibbonButton("AddMyMeetingRoom");
+            Assert.Equal(session.LoadStringFromResource("MeetingInvitationSubjectText") + "Alice Office Hours", item.Subject);
+            Assert.Equal("Alice Office Hours", item.Location);
+            Assert.Contains("http://" + Server.HttpAddress + "/alice-office/", item.Body);
+
+            Outlook.Inspector shared = Ui(() => App.OpenSharedCalendarAppointment("Bob Baker"));
+            Assert.False(Ui(() => shared.RibbonButtonVisible("AddMyMeetingRoom")));
+            Assert.False(Ui(() => shared.RibbonButtonVisible("PasteMyMeetingUrl")));
+            Assert.True(Ui(() => shared.RibbonButtonVisible("Preferences")));
+            Assert.True(Ui(() => shared.RibbonButtonVisible("DelegatedMeetings")));
+            Ui(() => { shared.Close(Outlook.OlInspectorClose.olDiscard); inspector.Close(Outlook.OlInspectorClose.olDiscard); });
+        }
+
+        [Fact]
+        public void J10_MailAndTaskRibbonsOfferPasteAndPreferences()
+        {
+            var mail = Ui(() => (Outlook.MailItem)App.CreateItem(Outlook.OlItemType.olMailItem));
+            Ui(() => mail.Display(false));
+
+            Assert.Equal(new[] { "PasteMyMeetingUrl", "Preferences" }, Ui(() => mail.GetInspector.RibbonButtonIds));
+            Assert.Equal(Properties.Resources.PasteURL_Label, Ui(() => mail.GetInspector.RibbonButtonLabel("PasteMyMeetingUrl")));
+            Ui(() => mail.GetInspector.Close(Outlook.OlInspectorClose.olDiscard));
+        }
+
+        [Fact]
+        public void J12_RoomOnSomeonesBehalfIsCreatedWithTheOnBehalfName()
+        {
+            OpenMyMeetings();
+            Click(MyMeetings, "btnDelegate");
+            var choose = (ChooseDelegatorMeeting)MyMeetings.OwnedForms[2];
+            ListBox users = Field<ListBox>(choose, "lbxUsers");
+            Assert.Equal(new[] { "Alice Archer", "Bob Baker", "Carol Cole", "Dave Dunn", "Erin Admin" }, Ui(() => users.Items.Cast<string>().ToArray()));
+
+            Click(choose, "btnSelect");
+            Assert.Equal(new[] { session.LoadStringFromResource("EnterMeetingName") }, MessageBoxes.Take(1));
+            Ui(() => { users.SelectedItem = "Bob Baker"; Field<TextBox>(choose, "tbxMeetingName").Text = "Budget"; });
+            Click(choose, "btnSelect");
+
+            WaitFor(() => MyMeetings.Visible && !Field<Panel>(MyMeetings, "panel1").Visible, "My Meetings again");
+            Assert.Contains("Budget on behalf of Bob Baker", session.sortedMeetings);
+            Ui(() => MyMeetings.Hide());
+        }
+
+        [Fact]
+        public void J13_DelegatedMeetingsFillTheSharedCalendarAppointment()
+        {
+            StoreLogin("alice@example.com", "alice-pass");
+            Outlook.Inspector own = Ui(() => { var item = (Outlook.AppointmentItem)App.CreateItem(Outlook.OlItemType.olAppointmentItem); item.Display(false); return item.GetInspector; });
+            own.ClickRibbonButton("DelegatedMeetings");
+            Assert.Equal(new[] { session.LoadStringFromResource("NotDelegateInfo") }, MessageBoxes.Take(1));
+
+            Outlook.Inspector shared = Ui(() => App.OpenSharedCalendarAppointment("Bob Baker"));
+            shared.ClickRibbonButton("DelegatedMeetings");
+            InvitationsMeetingRooms rooms = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
+            WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0 && rooms.tvMeetings.Nodes[0].Nodes.Count > 0, "the delegated rooms");
+            string[] delegated = Ui(() => rooms.tvMeetings.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+            Assert.Contains("Budget on behalf of Bob Baker", delegated);
+            Assert.All(delegated, name => Assert.Contains(" on behalf of ", name));
+
+            Select(rooms.tvMeetings, session.GetMeeting("Budget on behalf of Bob Baker").ScoId);
+            Click(rooms, "btnCreate");
+            var item = (Outlook.AppointmentItem)shared.CurrentItem;
+            Assert.Equal("Budget on behalf of Bob Baker", item.Location);
+
+            App.SetAccounts();
+            shared.ClickRibbonButton("DelegatedMeetings");
+            Assert.Equal(new[] { session.LoadStringFromResource("DelegatedExchangeError") }, MessageBoxes.Take(1));
+            App.SetAccounts(new Outlook.Account(Outlook.OlAccountType.olExchange, "user@example.com", "Example User"));
+            Ui(() => { shared.Close(Outlook.OlInspectorClose.olDiscard); own.Close(Outlook.OlInspectorClose.olDiscard); });
+        }
+    }
+}
