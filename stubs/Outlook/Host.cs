@@ -51,6 +51,10 @@ namespace Microsoft.Office.Interop.Outlook
             {
                 if (Current != null)
                     return;
+                // Mono: a message box shown on a pool thread would leave a WinForms
+                // synchronization context there, and web requests that thread makes later post
+                // their completions to it and stall. The add-in marshals with Control.Invoke.
+                WindowsFormsSynchronizationContext.AutoInstall = false;
                 Current = new Host(application);
                 Current.Explorer = new Explorer(application);
             }

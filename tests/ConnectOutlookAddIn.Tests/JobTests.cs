@@ -21,6 +21,8 @@ namespace ConnectOutlookAddIn.Tests
         public void J01_StartupReadsTheSettingsAndJoinsTheDialogs()
         {
             ThisAddIn addIn = AddIn;
+            StoreLogin("alice@example.com", "alice-pass");
+            session.Start();
 
             Assert.Equal(Server.HttpAddress, session.CurrentServer);
             Assert.Equal("Alice Weekly", session.DefaultMeetingRoom.Name);
@@ -58,6 +60,7 @@ namespace ConnectOutlookAddIn.Tests
         public void J03_PreferencesSignsInWritesTheConfigAndStoresTheLogin()
         {
             EditAdobeConnectSettings preferences = AddIn.EditSettings;
+            session.CurrentServer = Server.HttpAddress;
             Ui(() => Ribbon.Preferences(null));
             Ui(() =>
             {

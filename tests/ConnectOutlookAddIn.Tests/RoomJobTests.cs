@@ -124,6 +124,32 @@ namespace ConnectOutlookAddIn.Tests
         }
 
         [Fact]
+        public void J08_CreateRoomFromMyMeetingsListsTheNewRoom()
+        {
+            OpenMyMeetings();
+            Click(MyMeetings, "btnCreateRoom");
+            var create = (CreateMeetingRoom)MyMeetings.OwnedForms[0];
+            WaitFor(() => Field<ComboBox>(create, "cbxAudio").Items.Count > 1 && !Field<Panel>(create, "panel1").Visible, "the audio profiles");
+            Click(create, "btnOK");
+            Assert.Equal(new[] { session.LoadStringFromResource("EnterMeetingName") }, MessageBoxes.Take(1));
+
+            Ui(() => Field<RichTextBox>(create, "tbxName").Text = "Alice Weekly");
+            Click(create, "btnOK");
+            Assert.Equal(new[] { session.LoadStringFromResource("DuplicateMeetingName") }, MessageBoxes.Take(1));
+            Assert.True(Ui(() => create.Visible));
+
+            Ui(() =>
+            {
+                Field<RichTextBox>(create, "tbxName").Text = "Sprint Planning";
+                Field<ComboBox>(create, "cbxAudio").SelectedItem = "Team Bridge";
+            });
+            Click(create, "btnOK");
+            WaitFor(() => MyMeetings.Visible && !Field<Panel>(MyMeetings, "panel1").Visible, "My Meetings again");
+            Assert.Contains("Sprint Planning", Ui(() => Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+            Ui(() => MyMeetings.Hide());
+        }
+
+        [Fact]
         public void J09_RibbonFillsTheOpenAppointmentAndHidesRoomButtonsInSharedCalendars()
         {
             SignIn("alice@example.com", "alice-pass");
