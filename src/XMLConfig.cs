@@ -63,19 +63,13 @@ namespace ConnectOutlookAddIn
 
         public static void AddServerToXML(ref XmlDocument doc, string server, string room)
         {
-            if (FindServer(doc, server) == null)
-            {
-                XmlElement serverNode = doc.CreateElement("server");
-                serverNode.SetAttribute("name", server);
-                serverNode.SetAttribute("defaultroom", room);
-                doc.DocumentElement.AppendChild(serverNode);
-            }
+            EnsureServer(doc, server, room);
             Save(doc);
         }
 
         public static void AddDefaultServerToXML(ref XmlDocument doc, string server)
         {
-            AddServerToXML(ref doc, server, "");
+            EnsureServer(doc, server, "");
             SetText(doc, "defaultserver", server);
         }
 
@@ -85,8 +79,7 @@ namespace ConnectOutlookAddIn
         public static void AddDefaultMeetingToXML(ref XmlDocument doc, string server, string room)
         {
             Session session = Session.GetSession();
-            AddServerToXML(ref doc, server, room);
-            XmlElement serverNode = FindServer(doc, server);
+            XmlElement serverNode = EnsureServer(doc, server, room);
             string uri = session.meetingsTable == null ? "" : session.GetMeetingURI(room);
             if (uri != "" || serverNode.GetAttribute("defaultroom") != room)
                 serverNode.SetAttribute("defaulturl", uri);
@@ -110,13 +103,13 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public static void SaveCustomInvitationToXML(ref XmlDocument doc, string server, string room, string invitation)
         {
-            AddServerToXML(ref doc, server, "");
+            XmlElement serverNode = EnsureServer(doc, server, "");
             XmlElement invitationNode = FindInvitation(doc, server, room);
             if (invitationNode == null)
             {
                 invitationNode = doc.CreateElement("invitation");
                 invitationNode.SetAttribute("room", room);
-                FindServer(doc, server).AppendChild(invitationNode);
+                serverNode.AppendChild(invitationNode);
             }
             invitationNode.InnerText = invitation;
             Save(doc);
@@ -184,6 +177,22 @@ namespace ConnectOutlookAddIn
                     return serverNode;
             }
             return null;
+        }
+
+        /// <summary>
+        /// Returns the element of a server, adding it with the given default room when missing.
+        /// </summary>
+        private static XmlElement EnsureServer(XmlDocument doc, string server, string room)
+        {
+            XmlElement serverNode = FindServer(doc, server);
+            if (serverNode == null)
+            {
+                serverNode = doc.CreateElement("server");
+                serverNode.SetAttribute("name", server);
+                serverNode.SetAttribute("defaultroom", room);
+                doc.DocumentElement.AppendChild(serverNode);
+            }
+            return serverNode;
         }
 
         private static XmlElement FindInvitation(XmlDocument doc, string server, string room)
