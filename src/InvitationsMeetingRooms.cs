@@ -140,7 +140,6 @@ namespace ConnectOutlookAddIn
             {
                 // The dialog closes before the appointment is opened. Display(false) shows it
                 // without blocking.
-                this.Close();
                 Microsoft.Office.Interop.Outlook.Application outlook = new Microsoft.Office.Interop.Outlook.Application();
                 Microsoft.Office.Interop.Outlook.AppointmentItem oAppointment = (Microsoft.Office.Interop.Outlook.AppointmentItem)(outlook.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olAppointmentItem));
                 oAppointment.Subject = s.LoadStringFromResource("MeetingInvitationSubjectText") + this.tvMeetings.SelectedNode.Text;
@@ -158,6 +157,7 @@ namespace ConnectOutlookAddIn
 
                 oAppointment.Location = this.tvMeetings.SelectedNode.Text;
 
+                this.Close();
                 oAppointment.Display(false);
             }
             else // dialog opened from the ribbon of an already open appointment

@@ -185,6 +185,37 @@ namespace ConnectOutlookAddIn.Tests
         }
 
         [Fact]
+        public void J11_ToolbarIsEnabledBySignInAndOpensNewAppointmentsWithRooms()
+        {
+            Outlook.Explorer explorer = App.ActiveExplorer();
+            EditAdobeConnectSettings preferences = AddIn.EditSettings;
+            Ui(() => { explorer.CommandBarButtons[0].Enabled = false; explorer.CommandBarButtons[1].Enabled = false; });
+            explorer.ClickToolbarButton(Properties.Resources.Preferences_Label);
+            Ui(() => Field<TextBox>(preferences, "textBoxPassword").Text = "alice-pass");
+            Click(preferences, "btnLogin");
+            WaitFor(() => explorer.CommandBarButtons.All(b => b.Enabled), "the room buttons");
+            Click(preferences, "btnOK");
+
+            explorer.ClickToolbarButton(Properties.Resources.SelectRoom_Label);
+            InvitationsMeetingRooms rooms = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
+            WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0, "the room tree");
+            Select(rooms.tvMeetings, "1201");
+            Click(rooms, "btnCreate");
+            Outlook.Inspector selected = Ui(() => App.ActiveInspector());
+            Assert.Equal("Alice Weekly", ((Outlook.AppointmentItem)selected.CurrentItem).Location);
+
+            explorer.ClickToolbarButton(Properties.Resources.CreateRoom_Label);
+            CreateMeetingRoom create = Ui(() => Application.OpenForms.OfType<CreateMeetingRoom>().Last(f => f.Visible));
+            WaitFor(() => Field<ComboBox>(create, "cbxAudio").Items.Count > 1 && !Field<Panel>(create, "panel1").Visible, "the audio profiles");
+            Ui(() => Field<RichTextBox>(create, "tbxName").Text = "Toolbar Room");
+            Click(create, "btnOK");
+
+            Outlook.Inspector created = Ui(() => App.ActiveInspector());
+            Assert.Equal("Toolbar Room", ((Outlook.AppointmentItem)created.CurrentItem).Location);
+            Ui(() => { selected.Close(Outlook.OlInspectorClose.olDiscard); created.Close(Outlook.OlInspectorClose.olDiscard); });
+        }
+
+        [Fact]
         public void J12_RoomOnSomeonesBehalfIsCreatedWithTheOnBehalfName()
         {
             OpenMyMeetings();
