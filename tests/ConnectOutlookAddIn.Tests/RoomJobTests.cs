@@ -165,6 +165,24 @@ namespace ConnectOutlookAddIn.Tests
             Assert.Equal("Alice Office Hours", item.Location);
             Assert.Contains("http://" + Server.HttpAddress + "/alice-office/", item.Body);
 
+            inspector.ClickRibbonButton("SelectAndAddMeetingRoom");
+            InvitationsMeetingRooms rooms = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
+            WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0, "the room tree");
+            Ui(() => rooms.tvMeetings.SelectedNode = rooms.tvMeetings.Nodes.Find("1221", true)[0].Parent);
+            Click(rooms, "btnCreate");
+            Assert.Equal(new[] { session.LoadStringFromResource("PickMeetingRoom") }, MessageBoxes.Take(1));
+            Select(rooms.tvMeetings, "1201");
+            Click(rooms, "btnCreate");
+            Assert.Equal("Alice Weekly", item.Location);
+
+            inspector.ClickRibbonButton("CreateAndAddMeetingRoom");
+            CreateMeetingRoom create = Ui(() => Application.OpenForms.OfType<CreateMeetingRoom>().Last(f => f.Visible));
+            WaitFor(() => Field<ComboBox>(create, "cbxAudio").Items.Count > 1 && !Field<Panel>(create, "panel1").Visible, "the audio profiles");
+            Ui(() => Field<RichTextBox>(create, "tbxName").Text = "Ribbon Room");
+            Click(create, "btnOK");
+            Assert.Equal("Ribbon Room", item.Location);
+            Assert.Contains(session.GetMeetingURI("Ribbon Room"), item.Body);
+
             Outlook.Inspector shared = Ui(() => App.OpenSharedCalendarAppointment("Bob Baker"));
             Assert.False(Ui(() => shared.RibbonButtonVisible("AddMyMeetingRoom")));
             Assert.False(Ui(() => shared.RibbonButtonVisible("PasteMyMeetingUrl")));
@@ -181,6 +199,16 @@ namespace ConnectOutlookAddIn.Tests
 
             Assert.Equal(new[] { "PasteMyMeetingUrl", "Preferences" }, Ui(() => mail.GetInspector.RibbonButtonIds));
             Assert.Equal(Properties.Resources.PasteURL_Label, Ui(() => mail.GetInspector.RibbonButtonLabel("PasteMyMeetingUrl")));
+
+            // Paste My Meeting URL: the default room's URL, https when the SSL flag is set; none stored: NoDefaultRoom.
+            XMLConfig.AddDefaultMeetingToXML(ref session.config, Server.HttpAddress, "Alice Weekly");
+            XMLConfig.SetSSLToXML(ref session.config, true);
+            mail.GetInspector.ClickRibbonButton("PasteMyMeetingUrl");
+            WaitFor(() => mail.Body.Contains("https://" + Server.HttpAddress + "/alice-weekly/"), "the pasted URL");
+            XMLConfig.SetSSLToXML(ref session.config, false);
+            XMLConfig.RemoveDefaultMeetingFromXML(ref session.config, Server.HttpAddress);
+            mail.GetInspector.ClickRibbonButton("PasteMyMeetingUrl");
+            Assert.Equal(new[] { session.LoadStringFromResource("NoDefaultRoom") }, MessageBoxes.Take(1));
             Ui(() => mail.GetInspector.Close(Outlook.OlInspectorClose.olDiscard));
         }
 
