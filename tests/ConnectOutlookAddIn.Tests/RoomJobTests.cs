@@ -254,11 +254,11 @@ namespace ConnectOutlookAddIn.Tests
 
             Click(choose, "btnSelect");
             Assert.Equal(new[] { session.LoadStringFromResource("EnterMeetingName") }, MessageBoxes.Take(1));
-            Ui(() => { users.SelectedItem = "Bob Baker"; Field<TextBox>(choose, "tbxMeetingName").Text = "Budget"; });
+            Ui(() => { users.SelectedItem = "Dave Dunn"; Field<TextBox>(choose, "tbxMeetingName").Text = "Budget"; });
             Click(choose, "btnSelect");
 
             WaitFor(() => MyMeetings.Visible && !Field<Panel>(MyMeetings, "panel1").Visible, "My Meetings again");
-            Assert.Contains("Budget on behalf of Bob Baker", session.sortedMeetings);
+            Assert.Contains("Budget on behalf of Dave Dunn", session.sortedMeetings);
             Ui(() => MyMeetings.Hide());
         }
 
@@ -275,13 +275,24 @@ namespace ConnectOutlookAddIn.Tests
             InvitationsMeetingRooms rooms = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
             WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0 && rooms.tvMeetings.Nodes[0].Nodes.Count > 0, "the delegated rooms");
             string[] delegated = Ui(() => rooms.tvMeetings.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
-            Assert.Contains("Budget on behalf of Bob Baker", delegated);
+            Assert.Contains("Budget on behalf of Dave Dunn", delegated);
             Assert.All(delegated, name => Assert.Contains(" on behalf of ", name));
 
-            Select(rooms.tvMeetings, session.GetMeeting("Budget on behalf of Bob Baker").ScoId);
+            Select(rooms.tvMeetings, session.GetMeeting("Budget on behalf of Dave Dunn").ScoId);
             Click(rooms, "btnCreate");
             var item = (Outlook.AppointmentItem)shared.CurrentItem;
-            Assert.Equal("Budget on behalf of Bob Baker", item.Location);
+            Assert.Equal("Budget on behalf of Dave Dunn", item.Location);
+
+            // Dave, for whom it was made, hosts the room too, but his delegated list leaves out names holding his own.
+            StoreLogin("dave@example.com", "dave-pass");
+            System.IO.File.WriteAllText(ConfigFile("dave@example.com"), "<config><defaultserver>" + Server.HttpAddress + "</defaultserver></config>");
+            shared.ClickRibbonButton("DelegatedMeetings");
+            InvitationsMeetingRooms daves = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
+            WaitFor(() => !Field<Panel>(daves, "panel1").Visible && daves.tvMeetings.Nodes.Count > 0, "Dave's delegated rooms");
+            Assert.Contains("Budget on behalf of Dave Dunn", session.sortedMeetings);
+            Assert.Empty(Ui(() => daves.tvMeetings.Nodes[0].Nodes));
+            Click(daves, "btnCancel");
+            StoreLogin("alice@example.com", "alice-pass");
 
             App.SetAccounts();
             shared.ClickRibbonButton("DelegatedMeetings");
