@@ -38,21 +38,34 @@ namespace ConnectOutlookAddIn.Tests
             Outlook.Application app = null;
             ThisAddIn addIn = null;
             OutlookRibbonXCS ribbon = null;
+            Exception failure = null;
             var thread = new Thread(() =>
             {
-                app = new Outlook.Application();
-                app.ActiveExplorer().Display();
-                addIn = new ThisAddIn(app);
-                ribbon = (OutlookRibbonXCS)addIn.CreateRibbonExtensibilityObject();
-                app.RibbonExtensibility = ribbon;
-                addIn.ThisAddIn_Startup(app, EventArgs.Empty);
-                app.ActiveExplorer().Window.BeginInvoke((Action)(() => ready.Set()));
-                app.Run();
+                try
+                {
+                    app = new Outlook.Application();
+                    app.ActiveExplorer().Display();
+                    addIn = new ThisAddIn(app);
+                    ribbon = (OutlookRibbonXCS)addIn.CreateRibbonExtensibilityObject();
+                    app.RibbonExtensibility = ribbon;
+                    addIn.ThisAddIn_Startup(app, EventArgs.Empty);
+                    app.ActiveExplorer().Window.BeginInvoke((Action)(() => ready.Set()));
+                    app.Run();
+                }
+                catch (Exception e)
+                {
+                    // No display, or the UI thread died: say so rather than leave the tests waiting.
+                    Console.Error.WriteLine("[host] UI thread ended: " + e);
+                    failure = e;
+                    ready.Set();
+                }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
             ready.WaitOne();
+            if (failure != null)
+                throw failure;
             App = app;
             AddIn = addIn;
             Ribbon = ribbon;

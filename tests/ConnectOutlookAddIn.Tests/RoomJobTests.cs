@@ -79,6 +79,12 @@ namespace ConnectOutlookAddIn.Tests
             Assert.True(Ui(() => preferences.Visible && !MyMeetings.Visible));
             Assert.Equal("Alice Office Hours", XMLConfig.GetDefaultMeetingRoomFromXML(session.config, Server.HttpAddress));
             Assert.Equal(Server.HttpAddress, XMLConfig.GetDefaultServerFromXML(session.config));
+
+            OpenMyMeetings();
+            Select(tree, "1201");
+            Click(MyMeetings, "btnSetDefault");
+            Click(MyMeetings, "btnCancel");
+            Assert.Equal("Alice Office Hours", session.DefaultMeetingRoom.Name);
             Ui(() => preferences.Hide());
         }
 
