@@ -98,6 +98,23 @@ namespace ConnectOutlookAddIn.Tests
             WaitFor(() => invitation.Text.Contains("Alice Weekly") && invitation.Enabled, "the default invitation");
 
             Assert.Contains(session.LoadStringFromResource("ConfNumber") + " +1-555-0100", Ui(() => invitation.Text));
+            ComboBox rooms = Field<ComboBox>(AddIn.customizeInvitations, "cbxCurrentRoom");
+            System.Windows.Forms.Control loading = Field<System.Windows.Forms.Control>(AddIn.customizeInvitations, "loadingCircleMacOSX");
+            Ui(() => invitation.Text = "Typed over");
+            Click(AddIn.customizeInvitations, "btnResetInvitation");
+            WaitFor(() => invitation.Text.Contains("Alice Weekly") && !loading.Visible, "the reset invitation");
+
+            // Switching rooms offers to save a change to the loaded invitation, under the room left.
+            Ui(() => rooms.SelectedItem = "Alice Office Hours");
+            WaitFor(() => invitation.Text.Contains("Alice Office Hours") && !loading.Visible, "the other room's invitation");
+            Ui(() => invitation.Text = "Edited hours: " + invitation.Text);
+            MessageBoxes.Answer = DialogResult.Yes;
+            Ui(() => rooms.SelectedItem = "Alice Weekly");
+            Assert.Single(MessageBoxes.Take(1), text => text.StartsWith(session.LoadStringFromResource("ChangedInvitationPartial") + "Alice Office Hours"));
+            MessageBoxes.Answer = DialogResult.No;
+            Assert.StartsWith("Edited hours: ", XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, "Alice Office Hours"));
+            WaitFor(() => invitation.Text.Contains("Alice Weekly") && !loading.Visible, "the first room's invitation");
+
             Ui(() => invitation.Text = "Edited: " + invitation.Text);
             Click(AddIn.customizeInvitations, "btnOK");
             Assert.StartsWith("Edited: ", XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, "Alice Weekly"));
@@ -227,7 +244,7 @@ namespace ConnectOutlookAddIn.Tests
             explorer.ClickToolbarButton(Properties.Resources.Preferences_Label);
             Ui(() => Field<TextBox>(preferences, "textBoxPassword").Text = "alice-pass");
             Click(preferences, "btnLogin");
-            WaitFor(() => explorer.CommandBarButtons.All(b => b.Enabled), "the room buttons");
+            WaitFor(() => Field<Button>(preferences, "btnLogin").Enabled && explorer.CommandBarButtons.All(b => b.Enabled), "the room buttons");
             Click(preferences, "btnOK");
 
             explorer.ClickToolbarButton(Properties.Resources.SelectRoom_Label);
