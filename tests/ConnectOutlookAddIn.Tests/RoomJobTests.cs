@@ -42,8 +42,21 @@ namespace ConnectOutlookAddIn.Tests
             Assert.False(Ui(() => Field<ComboBox>(change, "cbxServers").Enabled));
             Click(change, "btnCancel");
             session.bAdminChangeServer = true;
-            session.CurrentServer = Server.HttpAddress;
             Ui(() => preferences.Hide());
+
+            // From My Meetings the chosen server is signed in to with the stored login.
+            string alias = Server.HttpAddress.Replace("127.0.0.1", "localhost");
+            SignIn("alice@example.com", "alice-pass");
+            OpenMyMeetings();
+            Click(MyMeetings, "btnChangeServer");
+            ChangeConnectServer fromMyMeetings = Ui(() => MyMeetings.OwnedForms.OfType<ChangeConnectServer>().Last());
+            Ui(() => Field<ComboBox>(fromMyMeetings, "cbxServers").Text = alias);
+            Click(fromMyMeetings, "btnOK");
+            WaitFor(() => MyMeetings.Visible && !Field<Panel>(MyMeetings, "panel1").Visible, "My Meetings again");
+            Assert.Equal(alias, session.SHost);
+            Assert.Equal(alias, Ui(() => Field<TextBox>(MyMeetings, "tbxCurrentServer").Text));
+            Ui(() => MyMeetings.Hide());
+            session.CurrentServer = Server.HttpAddress;
         }
 
         [Fact]
