@@ -246,6 +246,11 @@ namespace ConnectOutlookAddIn.Tests
             mail.GetInspector.ClickRibbonButton("PasteMyMeetingUrl");
             Assert.Equal(new[] { session.LoadStringFromResource("NoDefaultRoom") }, MessageBoxes.Take(1));
             Ui(() => mail.GetInspector.Close(Outlook.OlInspectorClose.olDiscard));
+
+            var task = Ui(() => (Outlook.TaskItem)App.CreateItem(Outlook.OlItemType.olTaskItem));
+            Ui(() => task.Display(false));
+            Assert.Equal(new[] { "PasteMyMeetingUrl", "Preferences" }, Ui(() => task.GetInspector.RibbonButtonIds));
+            Ui(() => task.GetInspector.Close(Outlook.OlInspectorClose.olDiscard));
         }
 
         [Fact]
