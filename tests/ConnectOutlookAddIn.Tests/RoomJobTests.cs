@@ -284,6 +284,7 @@ namespace ConnectOutlookAddIn.Tests
             Ui(() => { selected.Close(Outlook.OlInspectorClose.olDiscard); created.Close(Outlook.OlInspectorClose.olDiscard); });
         }
 
+        // Job J13, run before J12's test (tests run by name), which lists the room made here.
         [Fact]
         public void J12_RoomOnSomeonesBehalfIsCreatedWithTheOnBehalfName()
         {
@@ -303,6 +304,7 @@ namespace ConnectOutlookAddIn.Tests
             Ui(() => MyMeetings.Hide());
         }
 
+        // Job J12.
         [Fact]
         public void J13_DelegatedMeetingsFillTheSharedCalendarAppointment()
         {
