@@ -52,7 +52,7 @@ namespace ConnectOutlookAddIn.Tests
                     app.ActiveExplorer().Window.BeginInvoke((Action)(() => ready.Set()));
                     app.Run();
                 }
-                catch (Exception e)
+                catch (Exception e) when (!(e is ThreadAbortException))
                 {
                     // No display, or the UI thread died: say so rather than leave the tests waiting.
                     Console.Error.WriteLine("[host] UI thread ended: " + e);
