@@ -10,7 +10,7 @@ results="$(mktemp -d)/results.xml"
 export MONO_IOMAP=all HOME="$(mktemp -d)"
 # Mono's WinForms may crash while finalizing the dialogs at exit, after the results are written:
 # the results file decides.
-timeout 600 xvfb-run -a mono "$runner" tests/ConnectOutlookAddIn.Tests/bin/Debug/net48/ConnectOutlookAddIn.Tests.dll \
+timeout 300 xvfb-run -a mono "$runner" tests/ConnectOutlookAddIn.Tests/bin/Debug/net48/ConnectOutlookAddIn.Tests.dll \
     -noshadow -noappdomain -parallel none -xml "$results" "$@" 2>&1 | grep -v '^\s*at \|GDI+\|UnhandledException' || true
 passed=$(grep -o 'passed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
 failed=$(grep -o 'failed="[0-9]*"' "$results" | head -1 | tr -dc 0-9)
