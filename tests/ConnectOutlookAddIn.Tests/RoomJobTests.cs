@@ -23,6 +23,22 @@ namespace ConnectOutlookAddIn.Tests
             Ui(() => tree.SelectedNode = tree.Nodes.Find(scoId, true)[0]);
         }
 
+        /// <summary>The last shown dialog of that type, as a click opened it.</summary>
+        static T Shown<T>() where T : Form
+        {
+            return Ui(() => Application.OpenForms.OfType<T>().Last(f => f.Visible));
+        }
+
+        static void WaitForRooms(InvitationsMeetingRooms rooms, string what)
+        {
+            WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0, what);
+        }
+
+        static void WaitForAudioProfiles(CreateMeetingRoom create)
+        {
+            WaitFor(() => Field<ComboBox>(create, "cbxAudio").Items.Count > 1 && !Field<Panel>(create, "panel1").Visible, "the audio profiles");
+        }
+
         [Fact]
         public void J04_ChangeServerMakesTheChoiceCurrentUnlessLocked()
         {
@@ -165,7 +181,7 @@ namespace ConnectOutlookAddIn.Tests
             OpenMyMeetings();
             Click(MyMeetings, "btnCreateRoom");
             var create = (CreateMeetingRoom)MyMeetings.OwnedForms[0];
-            WaitFor(() => Field<ComboBox>(create, "cbxAudio").Items.Count > 1 && !Field<Panel>(create, "panel1").Visible, "the audio profiles");
+            WaitForAudioProfiles(create);
             Click(create, "btnOK");
             Assert.Equal(new[] { session.LoadStringFromResource("EnterMeetingName") }, MessageBoxes.Take(1));
 
@@ -202,8 +218,8 @@ namespace ConnectOutlookAddIn.Tests
             Assert.Contains("http://" + Server.HttpAddress + "/alice-office/", item.Body);
 
             inspector.ClickRibbonButton("SelectAndAddMeetingRoom");
-            InvitationsMeetingRooms rooms = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
-            WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0, "the room tree");
+            InvitationsMeetingRooms rooms = Shown<InvitationsMeetingRooms>();
+            WaitForRooms(rooms, "the room tree");
             Ui(() => rooms.tvMeetings.SelectedNode = rooms.tvMeetings.Nodes.Find("1221", true)[0].Parent);
             Click(rooms, "btnCreate");
             Assert.Equal(new[] { session.LoadStringFromResource("PickMeetingRoom") }, MessageBoxes.Take(1));
@@ -212,8 +228,8 @@ namespace ConnectOutlookAddIn.Tests
             Assert.Equal("Alice Weekly", item.Location);
 
             inspector.ClickRibbonButton("CreateAndAddMeetingRoom");
-            CreateMeetingRoom create = Ui(() => Application.OpenForms.OfType<CreateMeetingRoom>().Last(f => f.Visible));
-            WaitFor(() => Field<ComboBox>(create, "cbxAudio").Items.Count > 1 && !Field<Panel>(create, "panel1").Visible, "the audio profiles");
+            CreateMeetingRoom create = Shown<CreateMeetingRoom>();
+            WaitForAudioProfiles(create);
             Ui(() => Field<RichTextBox>(create, "tbxName").Text = "Ribbon Room");
             Click(create, "btnOK");
             Assert.Equal("Ribbon Room", item.Location);
@@ -266,16 +282,16 @@ namespace ConnectOutlookAddIn.Tests
             Click(preferences, "btnOK");
 
             explorer.ClickToolbarButton(Properties.Resources.SelectRoom_Label);
-            InvitationsMeetingRooms rooms = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
-            WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0, "the room tree");
+            InvitationsMeetingRooms rooms = Shown<InvitationsMeetingRooms>();
+            WaitForRooms(rooms, "the room tree");
             Select(rooms.tvMeetings, "1201");
             Click(rooms, "btnCreate");
             Outlook.Inspector selected = Ui(() => App.ActiveInspector());
             Assert.Equal("Alice Weekly", ((Outlook.AppointmentItem)selected.CurrentItem).Location);
 
             explorer.ClickToolbarButton(Properties.Resources.CreateRoom_Label);
-            CreateMeetingRoom create = Ui(() => Application.OpenForms.OfType<CreateMeetingRoom>().Last(f => f.Visible));
-            WaitFor(() => Field<ComboBox>(create, "cbxAudio").Items.Count > 1 && !Field<Panel>(create, "panel1").Visible, "the audio profiles");
+            CreateMeetingRoom create = Shown<CreateMeetingRoom>();
+            WaitForAudioProfiles(create);
             Ui(() => Field<RichTextBox>(create, "tbxName").Text = "Toolbar Room");
             Click(create, "btnOK");
 
@@ -315,8 +331,8 @@ namespace ConnectOutlookAddIn.Tests
 
             Outlook.Inspector shared = Ui(() => App.OpenSharedCalendarAppointment("Bob Baker"));
             shared.ClickRibbonButton("DelegatedMeetings");
-            InvitationsMeetingRooms rooms = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
-            WaitFor(() => !Field<Panel>(rooms, "panel1").Visible && rooms.tvMeetings.Nodes.Count > 0 && rooms.tvMeetings.Nodes[0].Nodes.Count > 0, "the delegated rooms");
+            InvitationsMeetingRooms rooms = Shown<InvitationsMeetingRooms>();
+            WaitForRooms(rooms, "the delegated rooms");
             string[] delegated = Ui(() => rooms.tvMeetings.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
             Assert.Contains("Budget on behalf of Dave Dunn", delegated);
             Assert.All(delegated, name => Assert.Contains(" on behalf of ", name));
@@ -330,8 +346,8 @@ namespace ConnectOutlookAddIn.Tests
             StoreLogin("dave@example.com", "dave-pass");
             System.IO.File.WriteAllText(ConfigFile("dave@example.com"), "<config><defaultserver>" + Server.HttpAddress + "</defaultserver></config>");
             shared.ClickRibbonButton("DelegatedMeetings");
-            InvitationsMeetingRooms daves = Ui(() => Application.OpenForms.OfType<InvitationsMeetingRooms>().Last(f => f.Visible));
-            WaitFor(() => !Field<Panel>(daves, "panel1").Visible && daves.tvMeetings.Nodes.Count > 0, "Dave's delegated rooms");
+            InvitationsMeetingRooms daves = Shown<InvitationsMeetingRooms>();
+            WaitForRooms(daves, "Dave's delegated rooms");
             Assert.Contains("Budget on behalf of Dave Dunn", session.sortedMeetings);
             Assert.Empty(Ui(() => daves.tvMeetings.Nodes[0].Nodes));
             Click(daves, "btnCancel");
