@@ -148,7 +148,8 @@ namespace ConnectOutlookAddIn
 
         /// <summary>
         /// Fills the session from its config document: login name, current server, known servers,
-        /// default room, SSL flag and the don't-show-welcome flag.
+        /// default room and the don't-show-welcome flag. The SSL flag is left as it is: Session.Start
+        /// reads it from the config, and Preferences' check box sets it otherwise.
         /// </summary>
         public static void InitSessionFromXML(string user, string server)
         {
@@ -165,7 +166,6 @@ namespace ConnectOutlookAddIn
             Meeting defaultRoom = session.meetingsTable == null ? new Meeting() : session.GetMeeting(room);
             defaultRoom.Name = room;
             session.DefaultMeetingRoom = defaultRoom;
-            session.AlwaysUseSSL = GetSSLFlag(ref session.config);
             session.DontShowWelcomeScreen = GetText(session.config, "dontshowwelcome") == bool.TrueString;
         }
 

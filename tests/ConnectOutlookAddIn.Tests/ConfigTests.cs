@@ -43,7 +43,6 @@ namespace ConnectOutlookAddIn.Tests
             XMLConfig.InitSessionFromXML("ann@example.com", "meet.example:80");
             Assert.Equal("ann@example.com", session.SLoginName);
             Assert.Equal("Team room", session.DefaultMeetingRoom.Name);
-            Assert.True(session.AlwaysUseSSL);
             Assert.Contains("meet.example:80", session.servers);
 
             XMLConfig.RemoveDefaultMeetingFromXML(ref session.config, "meet.example:80");

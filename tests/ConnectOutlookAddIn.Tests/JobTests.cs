@@ -57,6 +57,46 @@ namespace ConnectOutlookAddIn.Tests
         }
 
         [Fact]
+        public void J03_PreferencesSignsInOverTlsWhenAlwaysUseSslIsTicked()
+        {
+            EditAdobeConnectSettings preferences = AddIn.EditSettings;
+            CheckBox ssl = Field<CheckBox>(preferences, "checkBoxAlwaysUseSSL");
+            StoreLogin("carol@example.com", "carol-pass");
+            File.Delete(ConfigFile("carol@example.com"));
+            session.Start();
+            // Ticked on the run's first sign-in, with no config file yet; then, unticked by the
+            // session's flag, ticked again after that sign-in.
+            for (int signIn = 0; signIn < 2; signIn++)
+            {
+                session.AlwaysUseSSL = false;
+                session.CurrentServer = Server.TlsAddress;
+                Ui(() =>
+                {
+                    preferences.Show();
+                    Field<RichTextBox>(preferences, "textBoxLogin").Text = "carol@example.com";
+                    Field<TextBox>(preferences, "textBoxPassword").Text = "carol-pass";
+                    ssl.Checked = true;
+                });
+                Click(preferences, "btnLogin");
+                WaitFor(() => Field<PictureBox>(preferences, "pbSuccess").Visible && Field<Button>(preferences, "btnLogin").Enabled, "the success icon");
+                Click(preferences, "btnEditDefaultRoom");
+                WaitFor(() => MyMeetings.Visible, "My Meetings");
+                OpenMyMeetings();
+                Assert.Contains("Carol Training", Ui(() => Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+                Click(MyMeetings, "btnOK");
+                Click(preferences, "btnOK");
+                var config = new XmlDocument();
+                config.Load(ConfigFile("carol@example.com"));
+                Assert.True(XMLConfig.GetSSLFlag(ref config));
+            }
+            Assert.Empty(MessageBoxes.Take());
+
+            session.AlwaysUseSSL = false;
+            session.CurrentServer = Server.HttpAddress;
+            StoreLogin("alice@example.com", "alice-pass");
+        }
+
+        [Fact]
         public void J03_PreferencesSignsInWritesTheConfigAndStoresTheLogin()
         {
             EditAdobeConnectSettings preferences = AddIn.EditSettings;
