@@ -92,7 +92,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         /// <summary>Host-only: exceptions thrown by the add-in's ribbon callbacks and toolbar
         /// click handlers while the host called them from its windows (the real client swallows
-        /// them too). ClickRibbonButton throws instead.</summary>
+        /// them too), and by its handlers on the UI thread (reported in a message box too).
+        /// ClickRibbonButton throws instead.</summary>
         public IList<Exception> CallbackErrors { get { return Host.S.CallbackErrors; } }
 
         /// <summary>Host-only: true while an instance runs (between the first new Application()

@@ -170,16 +170,26 @@ namespace Microsoft.Office.Interop.Outlook
                 CallbackErrors.Add(e);
         }
 
+        /// <summary>As the client does: an exception that leaves an add-in's handler on the UI
+        /// thread is reported, and the client goes on.</summary>
+        private void ReportThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            ReportCallbackError("A handler on the UI thread", e.Exception);
+            MessageBox.Show(e.Exception.Message, "Add-in error");
+        }
+
         public static void Run()
         {
             Host h = S;
             h.LoopRunning = true;
+            System.Windows.Forms.Application.ThreadException += h.ReportThreadException;
             try
             {
                 System.Windows.Forms.Application.Run(h.Explorer.Window);
             }
             finally
             {
+                System.Windows.Forms.Application.ThreadException -= h.ReportThreadException;
                 h.LoopRunning = false;
                 Quit();
             }

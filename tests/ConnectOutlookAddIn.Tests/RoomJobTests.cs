@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -173,6 +174,38 @@ namespace ConnectOutlookAddIn.Tests
             Assert.DoesNotContain("+1-555-0100", text);
             Click(AddIn.customizeInvitations, "btnCancel");
             Ui(() => MyMeetings.Hide());
+        }
+
+        [Fact]
+        public void J08_CreateAndManageReportsTheBrowserErrorAndTheClientGoesOn()
+        {
+            OpenMyMeetings();
+            Click(MyMeetings, "btnCreateRoom");
+            var create = (CreateMeetingRoom)MyMeetings.OwnedForms[0];
+            WaitForAudioProfiles(create);
+            Ui(() => Field<RichTextBox>(create, "tbxName").Text = "Manage Me");
+            int reported = App.CallbackErrors.Count;
+
+            // A mouse click posted to the link, so the UI thread's message loop runs it as a user's.
+            LinkLabel link = Field<LinkLabel>(create, "lblCreateManageMeeting");
+            Type msg = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
+            var post = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage",
+                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public,
+                null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            IntPtr handle = Ui(() => link.Handle), at = (IntPtr)((Ui(() => link.Height) / 2 << 16) | 5);
+            post.Invoke(null, new object[] { handle, Enum.ToObject(msg, 0x201), (IntPtr)1, at });   // WM_LBUTTONDOWN
+            post.Invoke(null, new object[] { handle, Enum.ToObject(msg, 0x202), IntPtr.Zero, at }); // WM_LBUTTONUP
+            string[] shown = MessageBoxes.Take(1);
+
+            WaitFor(() => MyMeetings.Visible && !Field<Panel>(MyMeetings, "panel1").Visible, "My Meetings again");
+            Assert.Contains("Manage Me", Ui(() => Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+            Exception error = App.CallbackErrors.Skip(reported).Single();
+            Assert.Equal(new[] { error.Message }, shown);
+            var item = Ui(() => (Outlook.AppointmentItem)App.CreateItem(Outlook.OlItemType.olAppointmentItem));
+            Ui(() => item.Display(false));
+            Assert.Same(item.GetInspector, Ui(() => App.ActiveInspector()));
+            Assert.True(Ui(() => App.ActiveExplorer().Window.Visible));
+            Ui(() => { item.GetInspector.Close(Outlook.OlInspectorClose.olDiscard); MyMeetings.Hide(); });
         }
 
         [Fact]
