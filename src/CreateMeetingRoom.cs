@@ -57,6 +57,10 @@ namespace ConnectOutlookAddIn
         public CreateMeetingRoom()
         {
             InitializeComponent();
+            // The window exists before the first Show. Mono makes it during Show and raises
+            // VisibleChanged before it counts the window as this thread's, so the worker started
+            // there saw no InvokeRequired and filled the controls off the UI thread.
+            CreateHandle();
         }
 
         public bool BIsRibbon
