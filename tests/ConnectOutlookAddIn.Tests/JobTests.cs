@@ -82,7 +82,7 @@ namespace ConnectOutlookAddIn.Tests
                 Click(preferences, "btnEditDefaultRoom");
                 WaitFor(() => MyMeetings.Visible, "My Meetings");
                 OpenMyMeetings();
-                Assert.Contains("Carol Training", Ui(() => Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+                Assert.Contains("Carol Training", ListedRooms());
                 Click(MyMeetings, "btnOK");
                 Click(preferences, "btnOK");
                 var config = new XmlDocument();

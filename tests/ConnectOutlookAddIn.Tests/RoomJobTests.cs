@@ -19,6 +19,12 @@ namespace ConnectOutlookAddIn.Tests
             WaitFor(() => !Field<Panel>(MyMeetings, "panel1").Visible && Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Count > 0, "the room tree");
         }
 
+        /// <summary>The names at the top of My Meetings' room tree.</summary>
+        static string[] ListedRooms()
+        {
+            return Ui(() => Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+        }
+
         static void Select(TreeView tree, string scoId)
         {
             Ui(() => tree.SelectedNode = tree.Nodes.Find(scoId, true)[0]);
@@ -198,7 +204,7 @@ namespace ConnectOutlookAddIn.Tests
             string[] shown = MessageBoxes.Take(1);
 
             WaitFor(() => MyMeetings.Visible && !Field<Panel>(MyMeetings, "panel1").Visible, "My Meetings again");
-            Assert.Contains("Manage Me", Ui(() => Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+            Assert.Contains("Manage Me", ListedRooms());
             Exception error = App.CallbackErrors.Skip(reported).Single();
             Assert.Equal(new[] { error.Message }, shown);
             var item = Ui(() => (Outlook.AppointmentItem)App.CreateItem(Outlook.OlItemType.olAppointmentItem));
@@ -230,7 +236,7 @@ namespace ConnectOutlookAddIn.Tests
             });
             Click(create, "btnOK");
             WaitFor(() => MyMeetings.Visible && !Field<Panel>(MyMeetings, "panel1").Visible, "My Meetings again");
-            Assert.Contains("Sprint Planning", Ui(() => Field<TreeView>(MyMeetings, "lbxMeetings").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+            Assert.Contains("Sprint Planning", ListedRooms());
             Ui(() => MyMeetings.Hide());
         }
 
