@@ -218,9 +218,6 @@ namespace ConnectOutlookAddIn
 					// the add-in, not only this one.
 					ServicePointManager.ServerCertificateValidationCallback = new  RemoteCertificateValidationCallback (AcceptAllCertifications);
 
-					// Lowercasing the whole URL also changes the path and query values, not just
-					// the scheme.
-					sUrl = sUrl.ToLower();
 					sUrl = sUrl.Replace("http://", "https://");
 				}
 					
@@ -261,7 +258,6 @@ namespace ConnectOutlookAddIn
 				{
 					ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
 
-					sUrl = sUrl.ToLower();
 					sUrl = sUrl.Replace("http://", "https://");
 				}
 

@@ -85,13 +85,13 @@ namespace ConnectOutlookAddIn.Tests
         }
 
         /// <summary>Signs the session in as the stored user would, the way the toolbar dialogs do.</summary>
-        public static void SignIn(string login, string password)
+        public static void SignIn(string login, string password, bool alwaysUseSsl = false)
         {
             Session session = Session.GetSession();
             Remoting remoting = new Remoting();
-            session.AlwaysUseSSL = false;
-            session.CurrentServer = Server.HttpAddress;
-            if (!remoting.LogIn(login, password, Server.HttpAddress))
+            session.AlwaysUseSSL = alwaysUseSsl;
+            session.CurrentServer = alwaysUseSsl ? Server.TlsAddress : Server.HttpAddress;
+            if (!remoting.LogIn(login, password, session.CurrentServer))
                 throw new InvalidOperationException("sign-in failed");
             session.SLoginName = login;
             session.SFile = ConfigFile(login);

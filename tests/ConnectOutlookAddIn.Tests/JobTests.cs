@@ -5,6 +5,7 @@ using System.Xml;
 using Microsoft.Win32;
 using Xunit;
 using static ConnectOutlookAddIn.Tests.AddInHost;
+using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace ConnectOutlookAddIn.Tests
 {
@@ -94,6 +95,25 @@ namespace ConnectOutlookAddIn.Tests
             session.AlwaysUseSSL = false;
             session.CurrentServer = Server.HttpAddress;
             StoreLogin("alice@example.com", "alice-pass");
+        }
+
+        [Fact]
+        public void J03_RoomMadeOverTlsKeepsItsNameAndFillsTheAppointment()
+        {
+            SignIn("alice@example.com", "alice-pass", alwaysUseSsl: true);
+            var item = Ui(() => (Outlook.AppointmentItem)App.CreateItem(Outlook.OlItemType.olAppointmentItem));
+            Ui(() => item.Display(false));
+            item.GetInspector.ClickRibbonButton("CreateAndAddMeetingRoom");
+            CreateMeetingRoom create = Shown<CreateMeetingRoom>();
+            WaitForAudioProfiles(create);
+            Ui(() => Field<RichTextBox>(create, "tbxName").Text = "Quarterly Plan");
+            Click(create, "btnOK");
+
+            Assert.Equal("Quarterly Plan", item.Location);
+            Assert.Equal("Quarterly Plan", session.GetMeeting("Quarterly Plan")?.Name);
+            Assert.Contains("https://" + Server.TlsAddress + session.GetMeeting("Quarterly Plan").UrlPath, item.Body);
+            Ui(() => item.GetInspector.Close(Outlook.OlInspectorClose.olDiscard));
+            SignIn("alice@example.com", "alice-pass");
         }
 
         [Fact]
