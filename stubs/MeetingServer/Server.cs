@@ -245,82 +245,80 @@ namespace MeetingServer
         /// <summary>Reads one request and answers it; false when the connection is done.</summary>
         bool HandleOne(TcpClient client, NetworkStream stream)
         {
+            int status = 500;
+            string contentType = "text/plain", text = "", cookie = null;
+            try
             {
-                int status = 500;
-                string contentType = "text/plain", text = "", cookie = null;
-                try
+                // The request line and headers, then a form body of Content-Length bytes.
+                var head = new StringBuilder();
+                while (!head.ToString().EndsWith("\r\n\r\n"))
                 {
-                    // The request line and headers, then a form body of Content-Length bytes.
-                    var head = new StringBuilder();
-                    while (!head.ToString().EndsWith("\r\n\r\n"))
-                    {
-                        int b = stream.ReadByte();
-                        if (b < 0) return false;
-                        head.Append((char)b);
-                    }
-                    var lines = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-                    var requestLine = lines[0].Split(' ');
-                    var headers = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
-                    foreach (var line in lines.Skip(1))
-                    {
-                        int colon = line.IndexOf(':');
-                        if (colon > 0) headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
-                    }
-                    if (string.Equals(headers["Expect"], "100-continue", StringComparison.OrdinalIgnoreCase))
-                        Send(stream, "HTTP/1.1 100 Continue\r\n\r\n", new byte[0]);
-                    var body = new byte[int.Parse(headers["Content-Length"] ?? "0")];
-                    for (int read = 0; read < body.Length; )
-                    {
-                        int n = stream.Read(body, read, body.Length - read);
-                        if (n <= 0) return false;
-                        read += n;
-                    }
-
-                    var raw = requestLine[1];
-                    int q = raw.IndexOf('?');
-                    var path = q >= 0 ? raw.Substring(0, q) : raw;
-                    var call = new Call();
-                    ParseForm(q >= 0 ? raw.Substring(q + 1) : "", call.Params);
-                    if ((headers["Content-Type"] ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
-                        ParseForm(Encoding.UTF8.GetString(body), call.Params);
-                    call.Session = call.Params["session"] ?? CookieValue(headers["Cookie"], SessionCookieName);
-                    call.Authority = headers["Host"] ?? ("127.0.0.1:" + HttpPort);
-                    lock (tlsConnections)
-                        call.Scheme = tlsBackendPorts.Contains(((IPEndPoint)client.Client.RemoteEndPoint).Port) ? "https" : "http";
-
-                    status = 200;
-                    var lowerPath = path.ToLowerInvariant();
-                    if (lowerPath == "/api/xml")
-                    {
-                        contentType = "text/xml; charset=utf-8";
-                        lock (sync) text = Api(call);
-                        WriteLog(requestLine[0] + " action=" + call.Params["action"]);
-                    }
-                    else
-                    {
-                        contentType = "text/html; charset=utf-8";
-                        lock (sync) text = Page(lowerPath, call, out status);
-                        WriteLog(requestLine[0] + " " + path + " " + status);
-                    }
-                    cookie = call.NewCookie;
+                    int b = stream.ReadByte();
+                    if (b < 0) return false;
+                    head.Append((char)b);
                 }
-                catch (IOException) { return false; } // closed or idle too long
-                catch (Exception e)
+                var lines = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                var requestLine = lines[0].Split(' ');
+                var headers = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
+                foreach (var line in lines.Skip(1))
                 {
-                    WriteLog("error: " + e);
-                    status = 500;
+                    int colon = line.IndexOf(':');
+                    if (colon > 0) headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+                }
+                if (string.Equals(headers["Expect"], "100-continue", StringComparison.OrdinalIgnoreCase))
+                    Send(stream, "HTTP/1.1 100 Continue\r\n\r\n", new byte[0]);
+                var body = new byte[int.Parse(headers["Content-Length"] ?? "0")];
+                for (int read = 0; read < body.Length; )
+                {
+                    int n = stream.Read(body, read, body.Length - read);
+                    if (n <= 0) return false;
+                    read += n;
                 }
 
-                try
+                var raw = requestLine[1];
+                int q = raw.IndexOf('?');
+                var path = q >= 0 ? raw.Substring(0, q) : raw;
+                var call = new Call();
+                ParseForm(q >= 0 ? raw.Substring(q + 1) : "", call.Params);
+                if ((headers["Content-Type"] ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
+                    ParseForm(Encoding.UTF8.GetString(body), call.Params);
+                call.Session = call.Params["session"] ?? CookieValue(headers["Cookie"], SessionCookieName);
+                call.Authority = headers["Host"] ?? ("127.0.0.1:" + HttpPort);
+                lock (tlsConnections)
+                    call.Scheme = tlsBackendPorts.Contains(((IPEndPoint)client.Client.RemoteEndPoint).Port) ? "https" : "http";
+
+                status = 200;
+                var lowerPath = path.ToLowerInvariant();
+                if (lowerPath == "/api/xml")
                 {
-                    var bytes = new UTF8Encoding(false).GetBytes(text);
-                    Send(stream, "HTTP/1.1 " + status + (status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + contentType +
-                        "\r\nContent-Length: " + bytes.Length + "\r\n" +
-                        (cookie != null ? "Set-Cookie: " + SessionCookieName + "=" + cookie + "; path=/; HttpOnly\r\n" : "") + "\r\n", bytes);
-                    return true;
+                    contentType = "text/xml; charset=utf-8";
+                    lock (sync) text = Api(call);
+                    WriteLog(requestLine[0] + " action=" + call.Params["action"]);
                 }
-                catch (IOException) { return false; } // the client went away
+                else
+                {
+                    contentType = "text/html; charset=utf-8";
+                    lock (sync) text = Page(lowerPath, call, out status);
+                    WriteLog(requestLine[0] + " " + path + " " + status);
+                }
+                cookie = call.NewCookie;
             }
+            catch (IOException) { return false; } // closed or idle too long
+            catch (Exception e)
+            {
+                WriteLog("error: " + e);
+                status = 500;
+            }
+
+            try
+            {
+                var bytes = new UTF8Encoding(false).GetBytes(text);
+                Send(stream, "HTTP/1.1 " + status + (status == 200 ? " OK" : " Error") + "\r\nContent-Type: " + contentType +
+                    "\r\nContent-Length: " + bytes.Length + "\r\n" +
+                    (cookie != null ? "Set-Cookie: " + SessionCookieName + "=" + cookie + "; path=/; HttpOnly\r\n" : "") + "\r\n", bytes);
+                return true;
+            }
+            catch (IOException) { return false; } // the client went away
         }
 
         static void Send(Stream stream, string head, byte[] body)
