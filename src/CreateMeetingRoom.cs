@@ -296,9 +296,9 @@ namespace ConnectOutlookAddIn
 
         private void CreateMeetingRoom_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The form is never destroyed. It is hidden and reused, so its fields keep their
-            // values between showings.
-            e.Cancel = true;
+            // A user's close only hides the form, which is reused, so its fields keep their values
+            // between showings. An exit or shutdown closes it.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
         }
 
@@ -404,15 +404,29 @@ namespace ConnectOutlookAddIn
             Session session = Session.GetSession();
             Remoting rManager = new Remoting();
 
-            if (cbxAudioSelectedItem != session.LoadStringFromResource("None"))
+            try
             {
-                result = rManager.CreateMeeting(strMeetingName, strCustomURL, session.audioProfiles[cbxAudioSelectedItem].sProfileID);
+                if (cbxAudioSelectedItem != session.LoadStringFromResource("None"))
+                {
+                    result = rManager.CreateMeeting(strMeetingName, strCustomURL, session.audioProfiles[cbxAudioSelectedItem].sProfileID);
+                }
+                else
+                {
+                    result = rManager.CreateMeeting(strMeetingName, strCustomURL);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                result = rManager.CreateMeeting(strMeetingName, strCustomURL);
+                // The UI thread waits on _go, so a failure is reported here and counts as no room.
+                result = false;
+                MessageBox.Show(session.LoadStringFromResource("ErrorCreatingMeeting"), "Adobe Connect Outlook Add-in");
+                TextFileLogger logger = new TextFileLogger();
+                logger.LogError(ex);
             }
-            _go.Set();
+            finally
+            {
+                _go.Set();
+            }
         }
 
         private void CreateMeetingRoom_HelpRequested(object sender, HelpEventArgs hlpevent)
@@ -422,7 +436,7 @@ namespace ConnectOutlookAddIn
             {
                 // The user guide is expected in the directory of the assembly that holds Session.
                 // Any failure is shown as a message.
-                string sPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase);
+                string sPath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                 string sFilename = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
                 System.Diagnostics.Process.Start(sPath + @"\" + sFilename);
             }
