@@ -161,11 +161,18 @@ namespace ConnectOutlookAddIn
         private void btnRefresh_Click(object sender, EventArgs e)
         {
             Session currentSession = Session.GetSession();
-            Remoting instance = new Remoting();            
-            currentSession.PopulateMeetingsWithFolders(instance.GetUserMeetingsWithFolders());
-            currentSession.CombineMeetingsList(instance.GetUserMeetings());
+            try
+            {
+                Remoting instance = new Remoting();            
+                currentSession.PopulateMeetingsWithFolders(instance.GetUserMeetingsWithFolders());
+                currentSession.CombineMeetingsList(instance.GetUserMeetings());
             
-            UpdateMeetings();
+                UpdateMeetings();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Source + ": " + ex.ToString(), currentSession.LoadStringFromResource("ExceptionOccurred"));
+            }
         }
         private void EditMyMeetings_VisibleChanged(object sender, EventArgs e)
         {
@@ -187,6 +194,9 @@ namespace ConnectOutlookAddIn
                 this.loadingCircleMacOSX.Active = true;
                 this.loadingCircleMacOSX.Visible = true;
                 this.panel1.Visible = true;
+                // Refresh and Set Default (also a double-click in the tree) reload the meeting
+                // tables too, so they wait for this reload.
+                btnRefresh.Enabled = btnSetDefault.Enabled = lbxMeetings.Enabled = false;
 
                 // The reload runs on a thread-pool thread while the spinner turns.
                 // DrawCircleCallback then hides the spinner on the UI thread.
@@ -236,9 +246,9 @@ namespace ConnectOutlookAddIn
         /// tooltip shows only while Create Room is disabled, and it hides when the pointer is over
         /// no child control.
         /// </summary>
+        private bool createMeetingToolTipPopped = false;
         private void OnCreateRoomMouseMove(object sender, MouseEventArgs e)
         {
-            bool createMeetingToolTipPopped = false;
             Control c = GetChildAtPoint(e.Location);
             if (c != null)
             {
@@ -275,12 +285,12 @@ namespace ConnectOutlookAddIn
             this.Hide();
         }
         /// <summary>
-        /// Cancelling the close and hiding instead keeps this instance alive, so the owner can show
-        /// it again with its state intact.
+        /// Cancelling a user's close and hiding instead keeps this instance alive, so the owner can
+        /// show it again with its state intact. An exit or shutdown closes it.
         /// </summary>
         private void EditMyMeetings_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
         }
         private void tbxCurrentServer_TextChanged(object sender, EventArgs e)
@@ -308,6 +318,7 @@ namespace ConnectOutlookAddIn
             this.panel1.Visible = false;
             this.loadingCircleMacOSX.Visible = false;
             this.loadingCircleMacOSX.Active = false;
+            btnRefresh.Enabled = btnSetDefault.Enabled = lbxMeetings.Enabled = true;
         }
         private void RefreshMeetingsWorker()
         {
@@ -543,8 +554,9 @@ namespace ConnectOutlookAddIn
             }
             
             // A negative difference means the key sorts before the closest letter, so that meeting
-            // is returned. Otherwise the first meeting after that letter's run is returned.
-            if ( prevDiff < 0 ) {
+            // is returned. Otherwise the first meeting after that letter's run is returned, or that
+            // meeting when no run follows.
+            if ( prevDiff < 0 || followingString == "" ) {
                 return nearestMeeting;
             }
             else {
@@ -576,7 +588,7 @@ namespace ConnectOutlookAddIn
             Session dialog = Session.GetSession();
             try
             {
-                String dllLocation = System.IO.Path.GetDirectoryName(Assembly.GetAssembly(typeof(Session)).CodeBase);
+                String dllLocation = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                 String docName = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
                 // The guide is expected next to the assembly that contains Session. Any failure to
                 // open it is shown as a message rather than thrown.
