@@ -125,8 +125,8 @@ namespace ConnectOutlookAddIn
         {
             Session s = Session.GetSession();
             // Folder nodes also carry a Meeting in Tag, including the delegated-rooms root.
-            // IsMeeting decides whether the pick is a room.
-            Meeting selectedMeeting = (Meeting)this.tvMeetings.SelectedNode.Tag;
+            // IsMeeting decides whether the pick is a room; no pick counts as none.
+            Meeting selectedMeeting = this.tvMeetings.SelectedNode == null ? new Meeting() : (Meeting)this.tvMeetings.SelectedNode.Tag;
 
             if (!selectedMeeting.IsMeeting() ) 
             {
@@ -254,20 +254,29 @@ namespace ConnectOutlookAddIn
 
         /// <summary>
         /// EndInvoke is called on both branches because it completes the asynchronous call and
-        /// rethrows any exception the worker threw. When the dialog has already closed, the spinner
-        /// is left alone rather than invoking onto a closed form.
+        /// rethrows any exception the worker threw, which is shown here, on the pool thread. When
+        /// the dialog has already closed, the spinner is left alone rather than invoking onto a
+        /// closed form, and a worker that failed on the closed form is not reported.
         /// </summary>
         private void DrawCircleCallback(IAsyncResult ar)
         {
-            // Stop immediately if the user clicked Cancel in the main dialog.
-            if (!this.bClosedDialogFlag)
+            try
             {
-                this.iDrawLoadingCircle.EndInvoke(ar);
-                this.Invoke(new UpdateUIDelegate(this.UpdateUI));
+                // Stop immediately if the user clicked Cancel in the main dialog.
+                if (!this.bClosedDialogFlag)
+                {
+                    this.iDrawLoadingCircle.EndInvoke(ar);
+                    this.Invoke(new UpdateUIDelegate(this.UpdateUI));
+                }
+                else
+                {
+                    this.iDrawLoadingCircle.EndInvoke(ar);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                this.iDrawLoadingCircle.EndInvoke(ar);
+                if (!this.bClosedDialogFlag)
+                    System.Windows.Forms.MessageBox.Show(ex.ToString(), "Adobe Connect Outlook Add-in");
             }
         }
 
@@ -332,19 +341,19 @@ namespace ConnectOutlookAddIn
             }
 
             this.PopulateMeetingsTree();
+
+            // If user is not associated with any meeting/folder, exit
+            if (s.GetNumberOfMeetings() == 0)
+            {
+                System.Windows.Forms.MessageBox.Show(s.LoadStringFromResource("NoMeetingsOnServer"), "Adobe Connect Outlook Add-in");
+                return;
+            }
+
             // Expansion and the default selection apply only when the first root node has
             // children.
             if (this.tvMeetings.Nodes.Count > 0 && this.tvMeetings.Nodes[0].Nodes.Count > 0)
             {
                 this.tvMeetings.Nodes[0].Expand();
-
-                // If user is not associated with any meeting/folder, exit
-                if (s.GetNumberOfMeetings() == 0)
-                {
-                    System.Windows.Forms.MessageBox.Show(s.LoadStringFromResource("NoMeetingsOnServer"), "Adobe Connect Outlook Add-in");
-                    return;
-                }
-
                 this.tvMeetings.SelectedNode = this.tvMeetings.Nodes[0].Nodes[0];
             }
         }
@@ -514,7 +523,7 @@ namespace ConnectOutlookAddIn
             {
                 // The guide is expected beside the assembly that holds Session. Any failure to
                 // start it is reported in a message box instead of being thrown.
-                string sDir = Path.GetDirectoryName(Assembly.GetAssembly(typeof(Session)).CodeBase);
+                string sDir = Path.GetDirectoryName(new Uri(Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                 string sPdfFile = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
                 System.Diagnostics.Process.Start(Path.Combine(sDir, sPdfFile));
             }
