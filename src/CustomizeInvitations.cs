@@ -345,21 +345,22 @@ namespace ConnectOutlookAddIn
                     {
                         tbxInvitation.Text = text;
                     }
+
+                    tempInvitation = tbxInvitation.Text;
+                
+                    ExtractAudioSettings(tbxInvitation.Text);
                 }
                 else
                 {
                     // No stored text for this room, so the default invitation is built on a
-                    // thread-pool thread.
+                    // thread-pool thread, which also sets the baseline once the text is there.
                     loadingCircleMacOSX.Active = true;
                     loadingCircleMacOSX.Visible = true;
 
-                    this.iDrawLoadingCircle = new DrawLoadingCircleDelegate(ResetInvitationWorker);
+                    sCustomInvitation = text;
+                    this.iDrawLoadingCircle = new DrawLoadingCircleDelegate(SetInvitationWorker);
                     this.iDrawLoadingCircle.BeginInvoke(new AsyncCallback(DrawCircleCallback), this);
                 }
-
-                tempInvitation = tbxInvitation.Text;
-                
-                ExtractAudioSettings(tbxInvitation.Text);
 
                 bVisibleChanged = false;
             }
@@ -435,8 +436,8 @@ namespace ConnectOutlookAddIn
         }
 
         /// <summary>
-        /// Runs on the pool thread. EndInvoke rethrows a worker exception; only
-        /// InvalidOperationException is handled, and then the circle is hidden as well. UpdateUI is
+        /// Runs on the pool thread. EndInvoke rethrows a worker exception, which is shown; then the
+        /// circle is hidden and the controls the worker locked are unlocked. UpdateUI is
         /// marshalled to the UI thread.
         /// </summary>
         private void DrawCircleCallback(IAsyncResult ar)
@@ -446,10 +447,11 @@ namespace ConnectOutlookAddIn
                 this.iDrawLoadingCircle.EndInvoke(ar);
                 this.Invoke(new UpdateUIDelegate(UpdateUI));
             }
-            catch (InvalidOperationException err)
+            catch (Exception err)
             {
                 this.Invoke(new UpdateUIDelegate(UpdateUI));
-                err.ToString();
+                SetControlsCurrentRoomState(true);
+                MessageBox.Show(err.Message, Session.GetSession().LoadStringFromResource("ExceptionOccurred"));
             }      
         }
 
@@ -562,7 +564,7 @@ namespace ConnectOutlookAddIn
             {
                 if (!string.IsNullOrEmpty(tempInvitation))
                 {
-                    DialogResult dialogResult = MessageBox.Show(session.LoadStringFromResource("ChangedInvitationPartial") + cbxCurrentRoom.SelectedItem.ToString() + ". " + session.LoadStringFromResource("SaveChangedInvitation"), "Adobe Connect Outlook Add-in", MessageBoxButtons.YesNo);
+                    DialogResult dialogResult = MessageBox.Show(session.LoadStringFromResource("ChangedInvitationPartial") + session.SCurrentRoom.Name + ". " + session.LoadStringFromResource("SaveChangedInvitation"), "Adobe Connect Outlook Add-in", MessageBoxButtons.YesNo);
                     if (dialogResult == DialogResult.Yes)
                     {
                         XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.SCurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
@@ -593,12 +595,13 @@ namespace ConnectOutlookAddIn
         /// <summary>
         /// Example: label L, text "L 12345\nX". The remainder after L is " 12345\nX", and iEnd is
         /// 6. Substring(1, 6) skips the separator and gives "12345\n", so the session value keeps
-        /// the newline and the table value is trimmed. The label's line must end in "\n". A missing
+        /// the newline and the table value is trimmed. A last line gets its "\n" here. A missing
         /// label clears the table value but leaves the session value as it was.
         /// </summary>
         private void ExtractAudioSettings(string sInvitationText)
         {
             Session session = Session.GetSession();
+            if (!sInvitationText.EndsWith("\n")) sInvitationText += "\n";
 
             if (sInvitationText.Contains(session.LoadStringFromResource("ConfNumber"))) 
             {
@@ -634,10 +637,11 @@ namespace ConnectOutlookAddIn
         /// Brings the conference number and participant code lines in line with the session values.
         /// An empty value removes the whole line including its "\n". A set value replaces the line
         /// without its "\n", or is inserted before the ToJoinTheMeetingInv text, which must then be
-        /// present.
+        /// present. A text whose last line has no "\n" gets one, so every line can be cut at it.
         /// </summary>
         private string UpdateCustomInvitationText(string sInvitationText)
         {
+            if (!sInvitationText.EndsWith("\n")) sInvitationText += "\n";
 
             if (String.IsNullOrEmpty(Session.GetSession().ConfNumber) == true && sInvitationText.Contains(Session.GetSession().LoadStringFromResource("ConfNumber")) == true)
             {
@@ -700,8 +704,8 @@ namespace ConnectOutlookAddIn
 
         private void CustomizeInvitations_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Every close is turned into a hide, whatever the CloseReason.
-            e.Cancel = true;
+            // A user's close is turned into a hide; an exit or shutdown closes the form.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
         }
 
@@ -713,7 +717,7 @@ namespace ConnectOutlookAddIn
             {
                 // The user guide is expected beside the assembly that contains Session. Any
                 // failure, including a missing file, is shown in a message box.
-                string path = System.IO.Path.GetDirectoryName(Assembly.GetAssembly(typeof(Session)).CodeBase);
+                string path = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                 string userGuideName = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
                 Process.Start(path + @"\" + userGuideName);
             }
@@ -797,8 +801,10 @@ namespace ConnectOutlookAddIn
 
         private void ChooseDelegatorMeeting_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = true;
-            button1_Click(sender, e);
+            // A user's close goes back to the owner; an exit or shutdown closes the form.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
+            if (e.Cancel)
+                button1_Click(sender, e);
         }
 
         /// <summary>
@@ -810,7 +816,7 @@ namespace ConnectOutlookAddIn
 
             try
             {
-                string path = System.IO.Path.GetDirectoryName(Assembly.GetAssembly(typeof(Session)).CodeBase);
+                string path = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                 string userGuideName = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
                 Process.Start(path + @"\" + userGuideName);
                 
