@@ -110,6 +110,10 @@ namespace ConnectOutlookAddIn.Tests
             Ui(() => typeof(EditMyMeetings).GetMethod("OnTreeKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MyMeetings, new object[] { tree, key }));
             Assert.True(key.Handled);
             Assert.Equal("Old Review", Ui(() => tree.SelectedNode.Text));
+            // Enter: no letter is near, so the last room is selected.
+            key = new KeyPressEventArgs('\r');
+            Ui(() => typeof(EditMyMeetings).GetMethod("OnTreeKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MyMeetings, new object[] { tree, key }));
+            Assert.Equal(session.sortedMeetings.Last(), Ui(() => tree.SelectedNode.Text));
 
             Click(MyMeetings, "btnOK");
             Assert.True(Ui(() => preferences.Visible && !MyMeetings.Visible));
@@ -141,7 +145,9 @@ namespace ConnectOutlookAddIn.Tests
             WaitFor(() => invitation.Text.Contains("Alice Weekly") && !loading.Visible, "the reset invitation");
 
             // Switching rooms offers to save a change to the loaded invitation, under the room left.
+            Ui(() => invitation.Text += "Typed");
             Ui(() => rooms.SelectedItem = "Alice Office Hours");
+            Assert.Single(MessageBoxes.Take(1), text => text.StartsWith(session.LoadStringFromResource("ChangedInvitationPartial") + "Alice Weekly"));
             WaitFor(() => invitation.Text.Contains("Alice Office Hours") && !loading.Visible, "the other room's invitation");
             Ui(() => invitation.Text = "Edited hours: " + invitation.Text);
             MessageBoxes.Answer = DialogResult.Yes;
@@ -163,6 +169,9 @@ namespace ConnectOutlookAddIn.Tests
             OpenMyMeetings();
             Select(Field<TreeView>(MyMeetings, "lbxMeetings"), "1201");
             Click(MyMeetings, "btnCustomizeInvitations");
+            // The conference number's line is the invitation's last, with no line break.
+            RichTextBox invitation = Field<RichTextBox>(AddIn.customizeInvitations, "tbxInvitation");
+            Ui(() => invitation.Text = invitation.Text.Substring(0, invitation.Text.IndexOf("\n", invitation.Text.IndexOf(session.LoadStringFromResource("ConfNumber")))));
             Click(AddIn.customizeInvitations, "btnEditAudio");
             var audio = (EditAudioDetails)AddIn.customizeInvitations.OwnedForms[0];
             Assert.Equal("+1-555-0100", Ui(() => Field<TextBox>(audio, "tbxConfNumber").Text));
@@ -174,7 +183,7 @@ namespace ConnectOutlookAddIn.Tests
             });
             Click(audio, "btnOK");
 
-            string text = Ui(() => Field<RichTextBox>(AddIn.customizeInvitations, "tbxInvitation").Text);
+            string text = Ui(() => invitation.Text);
             Assert.Contains("\n" + session.LoadStringFromResource("ConfNumber") + " +1-555-7777\n", text);
             Assert.Contains("\n" + session.LoadStringFromResource("ParticipantCode") + " 4242\n", text);
             Assert.DoesNotContain("+1-555-0100", text);
@@ -320,6 +329,11 @@ namespace ConnectOutlookAddIn.Tests
             WaitFor(() => Field<Button>(preferences, "btnLogin").Enabled && explorer.CommandBarButtons.All(b => b.Enabled), "the room buttons");
             Click(preferences, "btnOK");
 
+            // Cancelled while the rooms load: the worker finds the dialog gone, and the client goes on.
+            explorer.ClickToolbarButton(Properties.Resources.SelectRoom_Label);
+            Click(Shown<InvitationsMeetingRooms>(), "btnCancel");
+            System.Threading.Thread.Sleep(2000);
+
             explorer.ClickToolbarButton(Properties.Resources.SelectRoom_Label);
             InvitationsMeetingRooms rooms = Shown<InvitationsMeetingRooms>();
             WaitForRooms(rooms, "the room tree");
@@ -389,6 +403,8 @@ namespace ConnectOutlookAddIn.Tests
             WaitForRooms(daves, "Dave's delegated rooms");
             Assert.Contains("Budget on behalf of Dave Dunn", session.sortedMeetings);
             Assert.Empty(Ui(() => daves.tvMeetings.Nodes[0].Nodes));
+            Click(daves, "btnCreate");
+            Assert.Equal(new[] { session.LoadStringFromResource("PickMeetingRoom") }, MessageBoxes.Take(1));
             Click(daves, "btnCancel");
             StoreLogin("alice@example.com", "alice-pass");
 
