@@ -41,8 +41,9 @@ namespace ConnectOutlookAddIn
 
         private void AddinWelcomeScreen_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing only hides the screen, so the same instance can be shown again.
-            e.Cancel = true;
+            // A user's close only hides the screen, so the same instance can be shown again; an
+            // application exit or a system shutdown goes through.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             Hide();
         }
 

@@ -335,9 +335,10 @@ namespace ConnectOutlookAddIn
 
         private void EditAdobeConnectSettings_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is cancelled and the form only hides, so the same instance can be shown
-            // again. VisibleChanged repopulates it each time.
-            e.Cancel = true;
+            // A user's close is cancelled and the form only hides, so the same instance can be
+            // shown again; an application exit or a system shutdown goes through. VisibleChanged
+            // repopulates it each time.
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             this.Hide();
         }
 

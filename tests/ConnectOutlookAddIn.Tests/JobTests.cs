@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Win32;
@@ -55,6 +56,16 @@ namespace ConnectOutlookAddIn.Tests
             Assert.False(session.bAdminShowWelcomeScreen);
             Click(AddIn.EditSettings, "btnCancel");
             Registry.CurrentUser.CreateSubKey(SettingsKey).DeleteValue("displaywelcomescreen");
+
+            // A user's close only hides the welcome screen and Preferences; an exit or a shutdown goes through.
+            var onClosing = typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (Form form in new Form[] { welcome, AddIn.EditSettings })
+                foreach (CloseReason reason in new[] { CloseReason.UserClosing, CloseReason.WindowsShutDown })
+                {
+                    var closing = new FormClosingEventArgs(reason, false);
+                    Ui(() => onClosing.Invoke(form, new object[] { closing }));
+                    Assert.Equal(reason == CloseReason.UserClosing, closing.Cancel);
+                }
         }
 
         [Fact]
