@@ -112,9 +112,10 @@ namespace ConnectOutlookAddIn
             sServer = textBoxServer.Text;
             sDefaultRoom = textBoxDefaultRoom.Text;
 
-            // Disabled so another click cannot start a second worker over iDrawLoadingCircle.
-            // UpdateUI re-enables it when the worker ends.
+            // Both are disabled so another click cannot start a second worker over
+            // iDrawLoadingCircle. UpdateUI re-enables them when the worker ends.
             btnLogin.Enabled = false;
+            btnEditDefaultRoom.Enabled = false;
 
             iDrawLoadingCircle = EditLoginWorker;
             // The delegate's BeginInvoke runs EditLoginWorker on a thread-pool thread. The
@@ -354,6 +355,7 @@ namespace ConnectOutlookAddIn
             sDefaultRoom = textBoxDefaultRoom.Text;
 
             btnLogin.Enabled = false;
+            btnEditDefaultRoom.Enabled = false;
 
             iDrawLoadingCircle = LoginWorker;
             iDrawLoadingCircle.BeginInvoke(DrawCircleCallback, this);

@@ -143,7 +143,8 @@ namespace ConnectOutlookAddIn.Tests
             Assert.Equal(new[] { session.LoadStringFromResource("LoginError") }, MessageBoxes.Take(1));
 
             Ui(() => Field<TextBox>(preferences, "textBoxPassword").Text = "bob-pass");
-            Click(preferences, "btnLogin");
+            // While the sign-in runs, Edit default room can't start a second worker.
+            Assert.False(Ui(() => { Field<Button>(preferences, "btnLogin").PerformClick(); return Field<Button>(preferences, "btnEditDefaultRoom").Enabled; }));
             WaitFor(() => Field<PictureBox>(preferences, "pbSuccess").Visible, "the success icon");
             var config = new XmlDocument();
             config.Load(ConfigFile("bob@example.com"));

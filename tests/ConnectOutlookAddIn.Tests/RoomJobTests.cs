@@ -94,7 +94,8 @@ namespace ConnectOutlookAddIn.Tests
                 Field<RichTextBox>(preferences, "textBoxLogin").Text = "alice@example.com";
                 Field<TextBox>(preferences, "textBoxPassword").Text = "alice-pass";
             });
-            Click(preferences, "btnEditDefaultRoom");
+            // While its worker runs, a second click can't start another.
+            Assert.False(Ui(() => { Field<Button>(preferences, "btnEditDefaultRoom").PerformClick(); return Field<Button>(preferences, "btnEditDefaultRoom").Enabled; }));
             WaitFor(() => MyMeetings.Visible, "My Meetings");
             OpenMyMeetings();
             TreeView tree = Field<TreeView>(MyMeetings, "lbxMeetings");
