@@ -133,8 +133,8 @@ namespace ConnectOutlookAddIn
         }
            
        /// <summary>
-       /// Written only by WindowEnumProc and read right after enumeration; shared by every caller
-       /// on this instance.
+       /// Cleared by IsInSharedCalendar, written by WindowEnumProc and read right after
+       /// enumeration; shared by every caller on this instance.
        /// </summary>
        private bool bIsSharedCalendar;
        public delegate bool WindowEnumDelegate(IntPtr hwnd, int lParam);
@@ -155,13 +155,14 @@ namespace ConnectOutlookAddIn
        private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
 
        /// <summary>
-       /// The result comes from a field set during enumeration, so it keeps its previous value when
-       /// no child window matches; calls are not independent of one another.
+       /// The result comes from a field cleared here and set during enumeration, so it is false
+       /// when no child window matches.
        /// </summary>
        public bool IsInSharedCalendar(Microsoft.Office.Interop.Outlook.Application outlookApplication)
        {
            var outlookWindow = new OutlookWin32Window(outlookApplication.ActiveWindow());
            WindowEnumDelegate cb = new WindowEnumDelegate(this.WindowEnumProc);
+           bIsSharedCalendar = false;
            // EnumChildWindows runs the callback synchronously, so the delegate stays referenced
            // for the whole enumeration by the local variable.
            EnumChildWindows(outlookWindow.Handle, cb, 0);

@@ -289,7 +289,11 @@ namespace ConnectOutlookAddIn.Tests
             Assert.False(Ui(() => shared.RibbonButtonVisible("PasteMyMeetingUrl")));
             Assert.True(Ui(() => shared.RibbonButtonVisible("Preferences")));
             Assert.True(Ui(() => shared.RibbonButtonVisible("DelegatedMeetings")));
-            Ui(() => { shared.Close(Outlook.OlInspectorClose.olDiscard); inspector.Close(Outlook.OlInspectorClose.olDiscard); });
+            // A window with no calendar pane, after the shared calendar, is not in one.
+            Assert.True(Ui(() => Ribbon.IsInSharedCalendar(App)));
+            Outlook.Inspector mail = Ui(() => { var m = (Outlook.MailItem)App.CreateItem(Outlook.OlItemType.olMailItem); m.Display(false); return m.GetInspector; });
+            Assert.False(Ui(() => Ribbon.IsInSharedCalendar(App)));
+            Ui(() => { mail.Close(Outlook.OlInspectorClose.olDiscard); shared.Close(Outlook.OlInspectorClose.olDiscard); inspector.Close(Outlook.OlInspectorClose.olDiscard); });
         }
 
         [Fact]
