@@ -75,9 +75,9 @@ namespace ConnectOutlookAddIn
 
 		public Request()
 		{
-			// Each new Request replaces the shared cookie store, so cookies gathered by earlier
-			// instances are dropped for every later call.
-			Request.cookieJar = new CookieContainer();
+			// The cookie store is shared: the first Request makes it and later ones keep the
+			// cookies gathered so far.
+			Request.cookieJar = Request.cookieJar ?? new CookieContainer();
 		}
 
 		public string Host

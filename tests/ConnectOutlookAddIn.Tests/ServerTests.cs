@@ -160,6 +160,14 @@ namespace ConnectOutlookAddIn.Tests
         }
 
         [Fact]
+        public void ANewRequestKeepsTheSessionCookie()
+        {
+            Assert.True(remoting.LogIn("alice@example.com", "alice-pass", server.HttpAddress));
+            new Request();
+            Assert.Equal(session.SCookie, Request.CookieJar.GetCookies(new Uri("http://" + server.HttpAddress + "/"))[MeetingServer.Server.SessionCookieName]?.Value);
+        }
+
+        [Fact]
         public void ConferenceNumbersAreReadFromTheInfoPage()
         {
             string page = "<table><tr><td style=\"border-spacing:0px;\">Conference Number(s):</td><td style=\"border-spacing:0px;\">+1&nbsp;555&#45;0100</td></tr></table>";
