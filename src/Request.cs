@@ -149,11 +149,10 @@ namespace ConnectOutlookAddIn
 				hwRequest.CookieContainer = cookieJar;
 				hwRequest.Method = method;
 
-				// The proxy is applied only when a proxy host name is set, but the system default
-				// proxy is used rather than ProxyHost and ProxyPort.
+				// The proxy is applied only when a proxy host name is set.
 				if (UseProxy && !ProxyHost.Equals(""))
 				{
-					hwRequest.Proxy = WebProxy.GetDefaultProxy();
+					hwRequest.Proxy = new WebProxy(ProxyHost, ProxyPort);
 				}
 
 				if (hwRequest.Method == "POST")

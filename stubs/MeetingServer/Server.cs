@@ -276,6 +276,7 @@ namespace MeetingServer
                 }
 
                 var raw = requestLine[1];
+                if (raw.StartsWith("http://")) raw = raw.Substring(raw.IndexOf('/', 7)); // absolute-form, as sent to a proxy
                 int q = raw.IndexOf('?');
                 var path = q >= 0 ? raw.Substring(0, q) : raw;
                 var call = new Call();

@@ -168,6 +168,16 @@ namespace ConnectOutlookAddIn.Tests
         }
 
         [Fact]
+        public void TheConfiguredProxyCarriesTheRequests()
+        {
+            Request.UseProxy = true;
+            Request.ProxyHost = "127.0.0.1";
+            Request.ProxyPort = server.HttpPort;
+            try { Assert.Contains("<cookie>", Request.WRequest("http://meet.invalid/api/xml?action=common-info", "GET", "")); }
+            finally { Request.UseProxy = false; }
+        }
+
+        [Fact]
         public void ConferenceNumbersAreReadFromTheInfoPage()
         {
             string page = "<table><tr><td style=\"border-spacing:0px;\">Conference Number(s):</td><td style=\"border-spacing:0px;\">+1&nbsp;555&#45;0100</td></tr></table>";
