@@ -200,9 +200,9 @@ namespace ConnectOutlookAddIn
 	        {
                 IniFile Setup = new IniFile(path);
                 sAdminServer = Setup.IniReadValue("admin", "server");
-                // Only the displaywelcomescreen entry has a fallback. A missing or non-boolean
-                // "change" value makes Convert.ToBoolean throw out of Start.
-                bAdminChangeServer = Convert.ToBoolean(Setup.IniReadValue("admin", "change"));
+                // Only "change=false" (any case) locks the server; a missing or non-boolean value
+                // allows changes, as without an ini file.
+                bAdminChangeServer = !string.Equals(Setup.IniReadValue("admin", "change"), "false", StringComparison.OrdinalIgnoreCase);
                 try
                 {
                     bAdminShowWelcomeScreen = Convert.ToBoolean(Setup.IniReadValue("admin", "displaywelcomescreen"));

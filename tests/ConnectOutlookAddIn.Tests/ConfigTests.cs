@@ -91,6 +91,11 @@ namespace ConnectOutlookAddIn.Tests
                 Assert.True(session.BIsAdminServer);
                 Assert.False(session.GetDisplayWelcomeScreenFlagFromRegistry());
 
+                File.WriteAllText(ini, "[admin]\nserver=admin.example\ndisplaywelcomescreen=false\n");
+                session.Start();
+                Assert.True(session.bAdminChangeServer);
+                Assert.Equal("own.example", session.CurrentServer);
+
                 File.Delete(ini);
                 session.Start();
                 Assert.True(session.bAdminChangeServer);
