@@ -227,10 +227,9 @@ namespace ConnectOutlookAddIn
             if (strLnk.Contains("ru"))
             {
                 // The clipboard text is typed out character by character instead of pasted when
-                // the input language culture name contains "ru"; SendKeys treats +, ^, %, ~,
-                // braces and parentheses in the text as key codes, so a URL holding them would be
-                // typed differently.
-                System.Windows.Forms.SendKeys.Send(System.Windows.Forms.Clipboard.GetText());//workaround for special character support for russian language
+                // the input language culture name contains "ru"; +, ^, %, ~, braces, brackets and
+                // parentheses are put in braces so SendKeys types them rather than reading key codes.
+                System.Windows.Forms.SendKeys.Send(System.Text.RegularExpressions.Regex.Replace(System.Windows.Forms.Clipboard.GetText(), @"[+^%~(){}\[\]]", "{$0}"));//workaround for special character support for russian language
             }
             else
             {
