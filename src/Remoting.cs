@@ -1086,11 +1086,10 @@ namespace ConnectOutlookAddIn
                     {
                         outerEx.Source = session.LoadStringFromResource("DuplicateMeetingName");
                     }
-                    // These checks are separate ifs rather than else-ifs. A duplicate url-path
-                    // shows the "reserved" message here.
+                    // These checks are separate ifs rather than else-ifs.
                     if (sField == "url-path" && sSubcode == "duplicate")
                     {
-                        outerEx.Source = session.LoadStringFromResource("CustomURLReserved");
+                        outerEx.Source = session.LoadStringFromResource("CustomURLDuplicated");
                     }
                     if (sField == "url-path" && sSubcode == "format")
                     {
