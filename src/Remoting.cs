@@ -665,7 +665,7 @@ namespace ConnectOutlookAddIn
 
         /// <summary>
         /// Returns the inner text of the first sParam element. Returns "" when no such element
-        /// exists, and null after showing an error if sResponse cannot be parsed.
+        /// exists, and also, after showing an error, if sResponse cannot be parsed.
         /// </summary>
         public string ParseXMLParameterFromResponse(string sResponse, string sParam)
         {
@@ -693,9 +693,9 @@ namespace ConnectOutlookAddIn
                 MessageBox.Show(session.LoadStringFromResource("ParseError"), "Adobe Connect Outlook Add-in");
                 var logger = new TextFileLogger();
                 logger.LogError(ex);
-                // This returns null, not "", when parsing fails. Callers that call methods on the
-                // result, such as ToLower in LogIn, will throw on that value.
-                return null;
+                // Returns "", as for a missing element, so callers such as ToLower in LogIn can
+                // use the result.
+                return "";
             }
             
 
