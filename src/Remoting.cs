@@ -411,8 +411,7 @@ namespace ConnectOutlookAddIn
                     }
                     else
                     {
-                        // When the profile update fails, outerEx still has no Source, so the
-                        // message box shows a null or empty text.
+                        outerEx.Source = session.LoadStringFromResource("ExceptionOccurred");
                         throw outerEx;
                     }
 
