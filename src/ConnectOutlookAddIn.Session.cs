@@ -740,6 +740,7 @@ namespace ConnectOutlookAddIn
             rk = rk.CreateSubKey(@"Software\Adobe\Adobe Connect Outlook Add-in\Settings");
 
             string str = (string)rk.GetValue("Login", @"username@company.com");
+            rk.Close();
 
             return str;
         }
@@ -777,6 +778,7 @@ namespace ConnectOutlookAddIn
             // SetValue stores the bool as the string "True" or "False", which Convert.ToBoolean
             // parses back.
             bool flag = Convert.ToBoolean(rk.GetValue("displaywelcomescreen", "True"));
+            rk.Close();
 
             return flag;
         }
@@ -792,6 +794,7 @@ namespace ConnectOutlookAddIn
 
             // The admin value is written, not the user's DontShowWelcomeScreen flag.
             rk.SetValue("displaywelcomescreen", this.bAdminShowWelcomeScreen);
+            rk.Close();
         }
 
         /// <summary>

@@ -186,6 +186,7 @@ namespace ConnectOutlookAddIn
             this.textBoxPassword.Text =
                 EncryptButResultIsStringUnlikeEncrypt.DecryptString(
                 (string)regKey.GetValue("Password", EncryptButResultIsStringUnlikeEncrypt.EncryptToString("password")));
+            regKey.Close();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -210,6 +211,7 @@ namespace ConnectOutlookAddIn
             regKey = regKey.CreateSubKey(@"Software\Adobe\Adobe Connect Outlook Add-in\Settings");
             regKey.SetValue("Login", this.textBoxLogin.Text);
             regKey.SetValue("Password", key.EncryptToString(this.textBoxPassword.Text));
+            regKey.Close();
         }
 
         private void textBoxLogin_Enter(object sender, EventArgs e)
