@@ -52,7 +52,7 @@ namespace ConnectOutlookAddIn
             Session session = Session.GetSession();
             try
             {
-                string sPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(Session)).Location);
+                string sPath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                 string sFilename = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
                 System.Diagnostics.Process.Start(sPath + @"\" + sFilename);
             }

@@ -602,7 +602,7 @@ namespace ConnectOutlookAddIn
             {
                    // The guide PDF is looked up next to the assembly that contains Session. Any
                    // failure is reported in a message box instead of propagating.
-                   string sTmpFuf = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(Session)).Location);
+                   string sTmpFuf = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                    string sPdfName = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
                    Process.Start(sTmpFuf + @"\" + sPdfName);
 
