@@ -107,13 +107,13 @@ namespace ConnectOutlookAddIn.Tests
             Assert.Equal("Alice Office Hours", session.DefaultMeetingRoom.Name);
 
             // Type-ahead: no room starts with 'n', so the nearest one is selected.
+            var onKeyPress = typeof(EditMyMeetings).GetMethod("OnTreeKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             var key = new KeyPressEventArgs('n');
-            Ui(() => typeof(EditMyMeetings).GetMethod("OnTreeKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MyMeetings, new object[] { tree, key }));
+            Ui(() => onKeyPress.Invoke(MyMeetings, new object[] { tree, key }));
             Assert.True(key.Handled);
             Assert.Equal("Old Review", Ui(() => tree.SelectedNode.Text));
             // Enter: no letter is near, so the last room is selected.
-            key = new KeyPressEventArgs('\r');
-            Ui(() => typeof(EditMyMeetings).GetMethod("OnTreeKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MyMeetings, new object[] { tree, key }));
+            Ui(() => onKeyPress.Invoke(MyMeetings, new object[] { tree, new KeyPressEventArgs('\r') }));
             Assert.Equal(session.sortedMeetings.Last(), Ui(() => tree.SelectedNode.Text));
 
             Click(MyMeetings, "btnOK");
