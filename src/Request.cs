@@ -130,7 +130,7 @@ namespace ConnectOutlookAddIn
 			set { lstHeaders = value; }
 		}
 
-		public static bool AcceptAllCertifications(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+		public static bool AcceptValidCertificates(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
 		{
 			return sslPolicyErrors == SslPolicyErrors.None;
 		}
@@ -169,18 +169,18 @@ namespace ConnectOutlookAddIn
 					postStream.Close();
 				}
 
-				HttpWebResponse hwResponce = (HttpWebResponse)hwRequest.GetResponse();
+				HttpWebResponse hwResponse = (HttpWebResponse)hwRequest.GetResponse();
 
 				// Any status other than 200 yields an empty string, so callers cannot tell it
 				// apart from an empty body or a thrown error.
-				if (hwResponce.StatusCode == HttpStatusCode.OK)
+				if (hwResponse.StatusCode == HttpStatusCode.OK)
 				{
-					Stream streamResponse = hwResponce.GetResponseStream();
+					Stream streamResponse = hwResponse.GetResponseStream();
 					StreamReader streamRead = new StreamReader(streamResponse);
 					responseData = streamRead.ReadToEnd();
 				}
 
-				hwResponce.Close();
+				hwResponse.Close();
 			}
 			catch (Exception exc)
 			{
@@ -215,7 +215,7 @@ namespace ConnectOutlookAddIn
 				{
 					// This callback is process-wide, so it affects every later HTTPS request in
 					// the add-in, not only this one.
-					ServicePointManager.ServerCertificateValidationCallback = new  RemoteCertificateValidationCallback (AcceptAllCertifications);
+					ServicePointManager.ServerCertificateValidationCallback = new  RemoteCertificateValidationCallback (AcceptValidCertificates);
 
 					sUrl = sUrl.Replace("http://", "https://");
 				}
@@ -255,7 +255,7 @@ namespace ConnectOutlookAddIn
 			{
 				if (bUseSSL)
 				{
-					ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+					ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptValidCertificates);
 
 					sUrl = sUrl.Replace("http://", "https://");
 				}
