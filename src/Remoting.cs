@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
-using System.Net;
 
 
 namespace ConnectOutlookAddIn
@@ -34,7 +33,6 @@ namespace ConnectOutlookAddIn
         {
             // Return value, will be set to true if the login was successful, false otherwise.
             var bResults = false;
-            var sRequest = "";
             
             session.ConnectProRequest.Host = sHost;
             session.SHost = sHost;
@@ -42,7 +40,7 @@ namespace ConnectOutlookAddIn
             SetProxy(session.ConnectProRequest);
             
             // This request will call the Adobe Connect Pro common-info method, which will result in our getting back a session cookie. 
-            sRequest = "http://" + session.SHost + "/api/xml?action=common-info";
+            var sRequest = "http://" + session.SHost + "/api/xml?action=common-info";
 
             // When the first request fails, the add-in shows a connection error and stops before
             // any cookie is stored.
@@ -149,9 +147,8 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public string GetFullUserName()
         {
-            var sRequest = "";
             session = Session.GetSession();
-            sRequest = "http://" + session.SHost + "/api/xml?action=common-info&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=common-info&session=" + session.SCookie;
             session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL);
             
             if (string.IsNullOrEmpty(session.ConnectProRequest.Response) == true)
@@ -170,8 +167,7 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public string GetUsersEmailAddress()
         {
-            var sRequest = "";
-            sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&filter-name=" + System.Uri.EscapeDataString(session.StrFullName) + "&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&filter-name=" + System.Uri.EscapeDataString(session.StrFullName) + "&session=" + session.SCookie;
             session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL);
             
             if (string.IsNullOrEmpty(session.ConnectProRequest.Response) == true)
@@ -187,10 +183,8 @@ namespace ConnectOutlookAddIn
 
         public string GetUserMeetings()
         {
-            var sRequest = "";
-
             // Build the URL string for the REST request. 
-            sRequest = "http://" + session.SHost + "/api/xml?action=report-my-meetings&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=report-my-meetings&session=" + session.SCookie;
 
             if (session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL) == true)
             {
@@ -209,7 +203,6 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public string GetUserMeetingsWithFolders()
         {
-            var sRequest = "";
             var remote = new Remoting();
             remote.GetSCOShortcuts();
             var sMeetingsSCOID = GetSCOIDForType(session.StrSCOShortcuts, "my-meetings");
@@ -217,7 +210,7 @@ namespace ConnectOutlookAddIn
             session.StrMeetingTemplatesSCOID = sMeetingTemplatesSCOID;
 
             // Build the URL string for the REST request. 
-            sRequest = "http://" + session.SHost + "/api/xml?action=sco-expanded-contents&filter-type=meeting&filter-type=folder&sco-id=" + sMeetingsSCOID + "&filter-out-folder-id=" + sMeetingTemplatesSCOID + "&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=sco-expanded-contents&filter-type=meeting&filter-type=folder&sco-id=" + sMeetingsSCOID + "&filter-out-folder-id=" + sMeetingTemplatesSCOID + "&session=" + session.SCookie;
 
             if (session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL) == true)
             {
@@ -237,8 +230,7 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public bool GetSCOShortcuts()
         {
-            var sRequest = "";
-            sRequest = "http://" + session.ConnectProRequest.Host + "/api/xml?action=sco-shortcuts&session=" + session.SCookie;
+            var sRequest = "http://" + session.ConnectProRequest.Host + "/api/xml?action=sco-shortcuts&session=" + session.SCookie;
             if (session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL) == true)
             {
                 session.StrSCOShortcuts = session.ConnectProRequest.Response;
@@ -256,13 +248,11 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public bool DeleteObject(string strSCOID)
         {
-            var sRequest = "";
             var sResult = "";
-            var bRequest = false;
 
             //Build REST request in order to delete meeting that was created automatically.
-            sRequest = "http://" + session.SHost + "/api/xml?action=sco-delete&sco-id=" + strSCOID + "&session=" + session.SCookie;
-            bRequest = session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL);
+            var sRequest = "http://" + session.SHost + "/api/xml?action=sco-delete&sco-id=" + strSCOID + "&session=" + session.SCookie;
+            var bRequest = session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL);
             if (bRequest == true)
             {
                 sResult = ParseXMLAttributeValueFromResponse(session.ConnectProRequest.Response, "code");
@@ -293,10 +283,8 @@ namespace ConnectOutlookAddIn
             {
                 // Set meeting start to now and meeting end one hour later.
                 var dToday = System.DateTime.Now;
-                // This TimeSpan is one hour (1,0,0 means hours, minutes, seconds), not one day.
-                // For example, a start of 2024-03-5T14:30 gives an end of 2024-03-5T15:30.
-                var spanDays = new TimeSpan(1,0,0);
-                var dMeetingEnd = dToday.Add(spanDays);
+                var spanOneHour = new TimeSpan(1,0,0);
+                var dMeetingEnd = dToday.Add(spanOneHour);
 
                 // Generate strings from calculated meeting start and end dates that are in the appropriate format for an Adobe Connect URL.
                 var sFormatString = "yyyy-MM-dTHH:mm";
@@ -318,7 +306,6 @@ namespace ConnectOutlookAddIn
 
                 var bResults = false;
                 var sResult = "";
-                var sRequest = "";
 
                 // Escape URL for spaces, if any exist in the string
                 var sCustomURLEscaped = System.Uri.EscapeUriString(sCustomURL);
@@ -337,7 +324,7 @@ namespace ConnectOutlookAddIn
                     sMeetingsSCOID = GetSCOIDForType(session.StrSCOShortcuts, "meetings");
                 }
                 // Build the URL string for the REST request. 
-                sRequest = "http://" + session.SHost + "/api/xml?action=sco-update&type=meeting&name=" + System.Uri.EscapeDataString(sMeetingName) + "&folder-id=" + sMeetingsSCOID + "&date-begin=" + sMeetingStart + "&date-end=" + sMeetingEnd + "&session=" + session.SCookie;
+                var sRequest = "http://" + session.SHost + "/api/xml?action=sco-update&type=meeting&name=" + System.Uri.EscapeDataString(sMeetingName) + "&folder-id=" + sMeetingsSCOID + "&date-begin=" + sMeetingStart + "&date-end=" + sMeetingEnd + "&session=" + session.SCookie;
 
                 if (sCustomURLEscaped != "")
                 {
@@ -446,8 +433,8 @@ namespace ConnectOutlookAddIn
             {
                 // Set meeting start to now and meeting end one hour later.
                 var dToday = System.DateTime.Now;
-                var spanDays = new TimeSpan(1,0,0);
-                var dMeetingEnd = dToday.Add(spanDays);
+                var spanOneHour = new TimeSpan(1,0,0);
+                var dMeetingEnd = dToday.Add(spanOneHour);
 
                 // Generate strings from calculated meeting start and end dates that are in the appropriate format for an Adobe Connect URL.
                 var sFormatString = "yyyy-MM-dTHH:mm";
@@ -469,7 +456,6 @@ namespace ConnectOutlookAddIn
 
                 var bResults = false;
                 var sResult = "";
-                var sRequest = "";
 
                 // Escape URL for spaces, if any exist in the string
                 var sCustomURLEscaped = System.Uri.EscapeUriString(sCustomURL);
@@ -488,7 +474,7 @@ namespace ConnectOutlookAddIn
                     sMeetingsSCOID = GetSCOIDForType(session.StrSCOShortcuts, "meetings");
                 }
                 // Build the URL string for the REST request. 
-                sRequest = "http://" + session.SHost + "/api/xml?action=sco-update&type=meeting&name=" + System.Uri.EscapeDataString(sMeetingName) + "&folder-id=" + sMeetingsSCOID + "&date-begin=" + sMeetingStart + "&date-end=" + sMeetingEnd + "&session=" + session.SCookie;
+                var sRequest = "http://" + session.SHost + "/api/xml?action=sco-update&type=meeting&name=" + System.Uri.EscapeDataString(sMeetingName) + "&folder-id=" + sMeetingsSCOID + "&date-begin=" + sMeetingStart + "&date-end=" + sMeetingEnd + "&session=" + session.SCookie;
 
                 if (sCustomURLEscaped != "")
                 {
@@ -570,16 +556,12 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public string GetPrincipalID(string sGroup)
         {
-            var sRequest = "";
-            var sResult = "";
-
-            sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&filter-type=" + sGroup + "&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&filter-type=" + sGroup + "&session=" + session.SCookie;
             if (session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL) == false)
             {
                 return "";
             }
-            sResult = ParseXMLAttributeValueFromResponse(session.ConnectProRequest.Response, "principal-id");
-            return sResult;
+            return ParseXMLAttributeValueFromResponse(session.ConnectProRequest.Response, "principal-id");
         }
 
         /// <summary>
@@ -588,10 +570,9 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public bool IsUserMemberOfGroup(string sGroup)
         {
-            var sRequest = "";
             var sGroupPrincipal = GetPrincipalID(sGroup);
             var sUserFullName = System.Uri.EscapeDataString(GetFullUserName());
-            sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&group-id=" + sGroupPrincipal + "&filter-is-member=true&filter-like-name=" + sUserFullName + "&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&group-id=" + sGroupPrincipal + "&filter-is-member=true&filter-like-name=" + sUserFullName + "&session=" + session.SCookie;
 
             if (session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL) == false)
             {
@@ -617,7 +598,6 @@ namespace ConnectOutlookAddIn
             {
             
                 TextReader stringReader = new StringReader(sResponse);
-                var xmlDoc = new XmlDocument();
                 var xReader = new XmlTextReader(stringReader);
                 xReader.XmlResolver = null;
 
@@ -670,21 +650,16 @@ namespace ConnectOutlookAddIn
         {
             try
             {
-            
-                string nVal = "";
-
                 TextReader stringReader = new StringReader(sResponse);
                 var xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
                 xmlDoc.Load(stringReader);
-                var marker = xmlDoc.DocumentElement;
                 // Only the first element with this tag name anywhere in the document is read, and
                 // its InnerText includes the text of any child elements.
                 var mElem  = (XmlElement) xmlDoc.GetElementsByTagName(sParam)[0];
                 if (mElem != null)
                 {
-                    nVal = mElem.InnerText;
-                    return nVal;
+                    return mElem.InnerText;
                 }
                 return "";
             } catch (Exception ex)
@@ -708,7 +683,6 @@ namespace ConnectOutlookAddIn
         {
             var sParamValue = "";
             TextReader stringReader = new StringReader(sResponse);
-            var xmlDoc = new XmlDocument();
             var xReader = new XmlTextReader(stringReader);
             xReader.XmlResolver = null;
             try
@@ -777,7 +751,7 @@ namespace ConnectOutlookAddIn
                 var SCOID = session.GetMeeting(sMeetingName).ScoId;
                 sRequest = "";
                 string strReturnVal = "";
-                string authorizedPages = "";
+                string conferenceTable = "";
 
                 if (string.IsNullOrEmpty(SCOID) == false)
                 {
@@ -830,21 +804,21 @@ namespace ConnectOutlookAddIn
                                 page = page.Substring(tableStart);
                                 var tableEnd = page.IndexOf("</table>");
                                 page = page.Substring(0, tableEnd);
-                                authorizedPages = page;
+                                conferenceTable = page;
 
-                                if (authorizedPages.Contains("border-spacing:0px;\">"))
+                                if (conferenceTable.Contains("border-spacing:0px;\">"))
                                 {
-                                    var index = authorizedPages.IndexOf("border-spacing:0px;\">") + "border-spacing:0px;\">".Length;
+                                    var index = conferenceTable.IndexOf("border-spacing:0px;\">") + "border-spacing:0px;\">".Length;
 
-                                    authorizedPages = authorizedPages.Substring(index);
+                                    conferenceTable = conferenceTable.Substring(index);
                                 }
 
-                                // Each pass removes the parsed part of authorizedPages through the
+                                // Each pass removes the parsed part of conferenceTable through the
                                 // ref argument. The loop ends when no "border-spacing:0px;" marker
                                 // is left.
-                                while (authorizedPages.Contains("border-spacing:0px;"))
+                                while (conferenceTable.Contains("border-spacing:0px;"))
                                 {
-                                    session.meetingsTable[SCOID].ConferenceNumber = session.ConfNumber = session.ConfNumber + ExtractConferenceNumber(authorizedPages, ref authorizedPages) + " ";
+                                    session.meetingsTable[SCOID].ConferenceNumber = session.ConfNumber = session.ConfNumber + ExtractConferenceNumber(conferenceTable, ref conferenceTable) + " ";
                                 }
                             }
 
@@ -984,8 +958,7 @@ namespace ConnectOutlookAddIn
 
         public string GetConnectUsers()
         {
-            var sRequest = "";
-            sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&filter-type=user&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=principal-list&filter-type=user&session=" + session.SCookie;
 
             if (session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL) == true)
             {
@@ -1007,8 +980,8 @@ namespace ConnectOutlookAddIn
             {
                 // Set meeting start to now and meeting end one hour later.
                 var dToday = System.DateTime.Now;
-                var spanDays = new TimeSpan(1,0,0);
-                var dMeetingEnd = dToday.Add(spanDays);
+                var spanOneHour = new TimeSpan(1,0,0);
+                var dMeetingEnd = dToday.Add(spanOneHour);
 
                 // Generate strings from calculated meeting start and end dates that are in the appropriate format for an Adobe Connect URL.
                 var sFormatString = "yyyy-MM-dTHH:mm";
@@ -1030,7 +1003,6 @@ namespace ConnectOutlookAddIn
 
                 var bResults = false;
                 var sResult = "";
-                var sRequest = "";
 
                 // The URL has already been checked for improper spaces, these checks should not be necessary.
                 var sCustomURLEscaped = sCustomURL;
@@ -1056,7 +1028,7 @@ namespace ConnectOutlookAddIn
                 }
 
                 // Build the URL string for the REST request. 
-                sRequest = "http://" + session.SHost + "/api/xml?action=sco-update&type=meeting&name=" + System.Uri.EscapeDataString(sMeetingName) + "&folder-id=" + sMeetingsSCOID + "&date-begin=" + sMeetingStart + "&date-end=" + sMeetingEnd + "&session=" + session.SCookie;
+                var sRequest = "http://" + session.SHost + "/api/xml?action=sco-update&type=meeting&name=" + System.Uri.EscapeDataString(sMeetingName) + "&folder-id=" + sMeetingsSCOID + "&date-begin=" + sMeetingStart + "&date-end=" + sMeetingEnd + "&session=" + session.SCookie;
 
                 if (sCustomURLEscaped != "")
                 {
@@ -1143,8 +1115,7 @@ namespace ConnectOutlookAddIn
 
         public string GetAudioProfiles()
         {
-            var sRequest = "";
-            sRequest = "http://" + session.SHost + "/api/xml?action=telephony-profile-list&session=" + session.SCookie;
+            var sRequest = "http://" + session.SHost + "/api/xml?action=telephony-profile-list&session=" + session.SCookie;
             if (session.ConnectProRequest.Get(sRequest, session.AlwaysUseSSL) == true)
             {
                 return session.ConnectProRequest.Response;
