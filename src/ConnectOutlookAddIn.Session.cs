@@ -3,11 +3,9 @@ namespace ConnectOutlookAddIn
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using System.Data;
     using System.Globalization;
     using System.IO;
     using System.Net;
-    using System.Text;
     using System.Threading;
     using System.Windows.Forms;
     using System.Xml;
@@ -195,7 +193,6 @@ namespace ConnectOutlookAddIn
 
             // Pick up values from setup.ini if it exists.
             string path = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath) + "\\setup.ini";
-	        path = path.Replace("file:\\", "");
 	        if (File.Exists(path))
 	        {
                 IniFile Setup = new IniFile(path);
@@ -432,7 +429,6 @@ namespace ConnectOutlookAddIn
                 // A new table replaces the previous one. Any earlier meetings are dropped even if
                 // parsing fails below.
                 meetingsTable = new Dictionary<string, Meeting>();
-                meetingsTable.Clear();
 
                 // Create an XMLReader to parse.
                 System.IO.TextReader stringReader = new System.IO.StringReader(sResponse);
@@ -616,8 +612,7 @@ namespace ConnectOutlookAddIn
             // Encodes to byte array
             byte[] toEncodeAsBytes = System.Text.Encoding.Unicode.GetBytes(toEncode);
             // Encodes string in Base64
-            string returnValue = System.Convert.ToBase64String(toEncodeAsBytes);
-            return returnValue;
+            return System.Convert.ToBase64String(toEncodeAsBytes);
         }
 
         /// <summary>
@@ -630,8 +625,7 @@ namespace ConnectOutlookAddIn
             // Decodes string into a byte array.
             byte[] encodedDataAsBytes = System.Convert.FromBase64String(encodedData);
             // String is created from the byte array.
-            string returnValue = System.Text.Encoding.Unicode.GetString(encodedDataAsBytes);
-            return returnValue;
+            return System.Text.Encoding.Unicode.GetString(encodedDataAsBytes);
         }
 
         /// <summary>
@@ -656,11 +650,9 @@ namespace ConnectOutlookAddIn
 
                 foreach (KeyValuePair<string, Meeting> kvp in meetingsTable)
                 {
-                    string sDefRoomTemp = XMLConfig.GetDefaultMeetingRoomFromXML(session.config, CurrentServer);
-
                     if (kvp.Value.Name == sMeetingName)
                     {
-                        iMeeting = (Meeting)kvp.Value;
+                        iMeeting = kvp.Value;
                         // Each meeting whose Name equals sMeetingName overwrites newInvitation, so
                         // when names repeat, the last match in enumeration order wins.
                         newInvitation = this.DefaultInvitationPattern.Replace("{Meeting Name}", iMeeting.Name);
@@ -810,7 +802,7 @@ namespace ConnectOutlookAddIn
                 string sDefRoomTemp = XMLConfig.GetDefaultMeetingRoomFromXML(session.config, session.CurrentServer);
 
                 // A null or empty default room shows a message and returns null instead of a link.
-                if (string.IsNullOrEmpty(XMLConfig.GetDefaultMeetingRoomFromXML(session.config, session.CurrentServer)))
+                if (string.IsNullOrEmpty(sDefRoomTemp))
                 {
                     MessageBox.Show(this.LoadStringFromResource("NoDefaultRoom"), "Adobe Connect Outlook Add-in");
                     return null;
@@ -818,8 +810,7 @@ namespace ConnectOutlookAddIn
 
                 // The link has no scheme, only host plus path. If the name is not in the table,
                 // GetMeeting returns a new Meeting, so only its UrlPath default is appended.
-                string sMeetingLink = session.sHost + session.GetMeeting(sDefRoomTemp).UrlPath;
-                return sMeetingLink;
+                return session.sHost + session.GetMeeting(sDefRoomTemp).UrlPath;
             }
             catch (Exception ex)
             {
@@ -903,14 +894,11 @@ namespace ConnectOutlookAddIn
         /// <returns>URI for this meeting</returns>
         public string GetMeetingURI(string sMeeting)
         {
-            string uri;
-
             foreach (KeyValuePair<string, Meeting> de in meetingsTable)
             {
                 if (de.Value.Name.Equals(sMeeting))
                 {
-                    uri = "http://" + this.GetMeeting(sMeeting).DomainName + this.GetMeeting(sMeeting).UrlPath;
-                    return uri;
+                    return "http://" + this.GetMeeting(sMeeting).DomainName + this.GetMeeting(sMeeting).UrlPath;
                 }
             }
             // Returns an empty string, not null, when no meeting has that name.
@@ -1297,9 +1285,9 @@ namespace ConnectOutlookAddIn
         }
 
         /// <summary>
-        /// Gets/Sets the previuois display name in the login screen.
+        /// Gets/Sets the previous display name in the login screen.
         /// </summary>
-        public string SPrevuiousUser
+        public string SPreviousUser
         {
             get { return this.sPreviousUser; }
             set { this.sPreviousUser = value; }

@@ -81,7 +81,7 @@ namespace ConnectOutlookAddIn
         {
             Session meetingPluginSession = Session.GetSession();
             meetingPluginSession.StrEmail = textBoxLogin.Text;
-            if (meetingPluginSession.StrEmail != meetingPluginSession.SPrevuiousUser)
+            if (meetingPluginSession.StrEmail != meetingPluginSession.SPreviousUser)
             {
                 // The server list is cleared only when the login was changed to empty and the
                 // server list did not come from an admin. XML saving is switched off in the same
@@ -217,7 +217,7 @@ namespace ConnectOutlookAddIn
         private void textBoxLogin_Enter(object sender, EventArgs e)
         {
             Session meetingPluginSession = Session.GetSession();
-            meetingPluginSession.SPrevuiousUser = textBoxLogin.Text;
+            meetingPluginSession.SPreviousUser = textBoxLogin.Text;
         }
 
         private void checkBoxAlwaysUseSSL_CheckedChanged(object sender, EventArgs e)
@@ -393,7 +393,7 @@ namespace ConnectOutlookAddIn
                 Globals.ThisAddIn.EnableButtons();
 
                 meetingPluginSession.SLoginName = sUsername;
-                meetingPluginSession.SPrevuiousUser = sUsername;
+                meetingPluginSession.SPreviousUser = sUsername;
 
                 meetingPluginSession.BSaveXml = true;
 
@@ -475,7 +475,7 @@ namespace ConnectOutlookAddIn
                 Globals.ThisAddIn.EnableButtons();
 
                 meetingPluginSession.SLoginName = sUsername;
-                meetingPluginSession.SPrevuiousUser = sUsername;
+                meetingPluginSession.SPreviousUser = sUsername;
 
                 meetingPluginSession.BSaveXml = true;
 
