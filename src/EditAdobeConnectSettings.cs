@@ -177,15 +177,15 @@ namespace ConnectOutlookAddIn
         {
             // CreateSubKey opens the key or creates it. The password default is encrypted first,
             // so DecryptString always receives ciphertext.
-            AESEncrypt EncryptButResultIsStringUnlikeEncrypt = new AESEncrypt();
+            AESEncrypt aesEncrypt = new AESEncrypt();
 
             RegistryKey regKey = Registry.CurrentUser;
             regKey = regKey.CreateSubKey(@"Software\Adobe\Adobe Connect Outlook Add-in\Settings");
 
             this.textBoxLogin.Text = (string)regKey.GetValue("Login", "username@company.com");
             this.textBoxPassword.Text =
-                EncryptButResultIsStringUnlikeEncrypt.DecryptString(
-                (string)regKey.GetValue("Password", EncryptButResultIsStringUnlikeEncrypt.EncryptToString("password")));
+                aesEncrypt.DecryptString(
+                (string)regKey.GetValue("Password", aesEncrypt.EncryptToString("password")));
             regKey.Close();
         }
 
@@ -205,12 +205,12 @@ namespace ConnectOutlookAddIn
 
         private void SaveSettingsToRegistry()
         {
-            AESEncrypt key = new AESEncrypt();
+            AESEncrypt aesEncrypt = new AESEncrypt();
 
             RegistryKey regKey = Registry.CurrentUser;
             regKey = regKey.CreateSubKey(@"Software\Adobe\Adobe Connect Outlook Add-in\Settings");
             regKey.SetValue("Login", this.textBoxLogin.Text);
-            regKey.SetValue("Password", key.EncryptToString(this.textBoxPassword.Text));
+            regKey.SetValue("Password", aesEncrypt.EncryptToString(this.textBoxPassword.Text));
             regKey.Close();
         }
 
@@ -602,9 +602,9 @@ namespace ConnectOutlookAddIn
             {
                    // The guide PDF is looked up next to the assembly that contains Session. Any
                    // failure is reported in a message box instead of propagating.
-                   string sTmpFuf = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
+                   string sPath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
                    string sPdfName = "AdobeConnectAdd-in_for_MicrosoftOutlook_UserGuide.pdf";
-                   Process.Start(sTmpFuf + @"\" + sPdfName);
+                   Process.Start(sPath + @"\" + sPdfName);
 
                     
             }
