@@ -1,14 +1,11 @@
 using System;
-using System.Diagnostics;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ConnectOutlookAddIn.Properties;
 
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using MRG.Controls.UI;
 
 namespace ConnectOutlookAddIn
 {
@@ -307,10 +304,9 @@ namespace ConnectOutlookAddIn
                 iDrawLoadingCircle.EndInvoke(ar);
                 this.Invoke(new UpdateUIDelegate(UpdateUI));
             }
-            catch (System.InvalidOperationException oe)
+            catch (System.InvalidOperationException)
             {
                 this.Invoke(new UpdateUIDelegate(UpdateUI));
-                oe.ToString();
             }
         }
         private void UpdateUI()
@@ -529,9 +525,8 @@ namespace ConnectOutlookAddIn
             bool characterFound = false;
             String followingString = "";
             char curChar = '0';
-            int curCharVal = 0;
             int prevDiff = 0;
-            int absDiff = Math.Abs( (int)nearestMeeting.ToLower()[0] - (int)curSession.sortedMeetings[0].ToLower()[0]);
+            int absDiff = Math.Abs(nearestMeeting.ToLower()[0] - curSession.sortedMeetings[0].ToLower()[0]);
 
             for (int i = 0; i < curSession.sortedMeetings.Count; i++ )
             {
@@ -540,12 +535,12 @@ namespace ConnectOutlookAddIn
                     followingString = curSession.sortedMeetings[i];
                     characterFound = false;
                 }
-                curCharVal = Math.Abs(keyChar - (int)curSession.sortedMeetings[i].ToLower()[0]);
+                int curCharVal = Math.Abs(keyChar - curSession.sortedMeetings[i].ToLower()[0]);
                 // The strict < keeps the earliest meeting when two first letters are equally
                 // close.
                 if (curCharVal < absDiff)
                 {
-                    prevDiff = keyChar - (int)curSession.sortedMeetings[i].ToLower()[0];
+                    prevDiff = keyChar - curSession.sortedMeetings[i].ToLower()[0];
                     absDiff = curCharVal;
                     nearestMeeting = curSession.sortedMeetings[i];
                     curChar = curSession.sortedMeetings[i].ToLower()[0];
@@ -585,7 +580,7 @@ namespace ConnectOutlookAddIn
 
         private void EditMyMeetings_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
         {
-            Session dialog = Session.GetSession();
+            Session session = Session.GetSession();
             try
             {
                 String dllLocation = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetAssembly(typeof(Session)).CodeBase).LocalPath);
@@ -596,7 +591,7 @@ namespace ConnectOutlookAddIn
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(ex.Message, dialog.LoadStringFromResource("ExceptionOccurred"));
+                System.Windows.Forms.MessageBox.Show(ex.Message, session.LoadStringFromResource("ExceptionOccurred"));
             }
         }
 
