@@ -7,9 +7,7 @@ namespace ConnectOutlookAddIn
     using System.Globalization;
     using System.IO;
     using System.Reflection;
-    using System.Resources;
     using System.Xml;
-    using MRG.Controls.UI;
 
     public partial class InvitationsMeetingRooms : System.Windows.Forms.Form
     {
@@ -55,9 +53,9 @@ namespace ConnectOutlookAddIn
 
         private delegate void closeDialogDelegate();
 
-        private delegate void updateIsDelegate();
+        private delegate void showDelegatedMeetingsDelegate();
 
-        private delegate void updateNotDelegate();
+        private delegate void showOwnMeetingsDelegate();
 
         private void InvitationsMeetingRooms_VisibleChanged(object sender, EventArgs e)
         {
@@ -106,7 +104,7 @@ namespace ConnectOutlookAddIn
                     this.iDrawLoadingCircle = this.ShowDialogWorker;
                     // ShowDialogWorker runs on a thread-pool thread. DrawCircleCallback then runs
                     // on that same pool thread, so every UI change from here on must be marshalled
-                    // to the form's thread, as UpdateNot, UpdateIs and CloseDialog do.
+                    // to the form's thread, as ShowOwnMeetings, ShowDelegatedMeetings and CloseDialog do.
                     this.iDrawLoadingCircle.BeginInvoke(this.DrawCircleCallback, this);
                 }
             }
@@ -214,24 +212,24 @@ namespace ConnectOutlookAddIn
                 s.PopulateMeetingsWithFolders(r.GetUserMeetingsWithFolders());
                 s.CombineMeetingsList(r.GetUserMeetings());
 
-                this.UpdateNot();
+                this.ShowOwnMeetings();
                 return;
             }
             else if (this.Visible && this.isDelegate)
             {
-                Session s1 = Session.GetSession();
-                Remoting r1 = new Remoting();
+                Session s = Session.GetSession();
+                Remoting r = new Remoting();
                 XmlDocument doc = new XmlDocument();
                 this.bClosedDialogFlag = false;
 
                 // Login
-                string server1 = string.Empty;
-                s1.SFile = Session.GetUserDataPath() + "\\" + s1.GetUserNameFromRegistry() + ".xml";
+                string defaultServer;
+                s.SFile = Session.GetUserDataPath() + "\\" + s.GetUserNameFromRegistry() + ".xml";
 
-                if (File.Exists(s1.SFile))
+                if (File.Exists(s.SFile))
                 {
-                    doc.Load(s1.SFile);
-                    server1 = XMLConfig.GetDefaultServerFromXML(doc);
+                    doc.Load(s.SFile);
+                    defaultServer = XMLConfig.GetDefaultServerFromXML(doc);
                 }
                 else
                 {
@@ -240,15 +238,15 @@ namespace ConnectOutlookAddIn
                     return;
                 }
 
-                if (!r1.LogIn(s1.GetUserNameFromRegistry(), s1.GetUserPasswordFromRegistry(), server1))
+                if (!r.LogIn(s.GetUserNameFromRegistry(), s.GetUserPasswordFromRegistry(), defaultServer))
                 {
                     this.CloseDialog();
                     return;
                 }
 
-                s1.PopulateMeetingsWithFolders(r1.GetUserMeetingsWithFolders());
-                s1.CombineMeetingsList(r1.GetUserMeetings());
-                this.UpdateIs();
+                s.PopulateMeetingsWithFolders(r.GetUserMeetingsWithFolders());
+                s.CombineMeetingsList(r.GetUserMeetings());
+                this.ShowDelegatedMeetings();
             }
         }
 
@@ -287,27 +285,27 @@ namespace ConnectOutlookAddIn
             this.loadingCircleMacOSX.Active = false;
         }
 
-        private void UpdateIs()
+        private void ShowDelegatedMeetings()
         {
             Session s = Session.GetSession();
             // Calls from the worker thread re-enter this method on the UI thread through Invoke.
             if (this.InvokeRequired)
             {
-                updateIsDelegate d = new updateIsDelegate(this.UpdateIs);
+                showDelegatedMeetingsDelegate d = new showDelegatedMeetingsDelegate(this.ShowDelegatedMeetings);
                 this.Invoke(d, new object[] { });
                 return;
             }
 
             this.tvMeetings.BeginUpdate();
             this.tvMeetings.Nodes.Clear();
-            TreeNode fake = null;
-            Meeting fakeMeeting = new Meeting();
+            TreeNode node = null;
+            Meeting rootMeeting = new Meeting();
 
             // One root node uses the same resource text as its key and its label. Only delegated
             // rooms become its children.
-            fake = this.tvMeetings.Nodes.Add(s.LoadStringFromResource("MyDelegatedMeetings"), s.LoadStringFromResource("MyDelegatedMeetings"), 0, 0);
-            fakeMeeting.Stype = "folder";
-            fake.Tag = fakeMeeting;
+            node = this.tvMeetings.Nodes.Add(s.LoadStringFromResource("MyDelegatedMeetings"), s.LoadStringFromResource("MyDelegatedMeetings"), 0, 0);
+            rootMeeting.Stype = "folder";
+            node.Tag = rootMeeting;
 
             foreach (string sKey in s.sortedMeetings)
             {
@@ -315,8 +313,8 @@ namespace ConnectOutlookAddIn
                 // language and does not contain the user's own full name.
                 if (this.FindStringInAllResources(sKey, "OnBehalfPartialText") && !sKey.Contains(s.StrFullName))
                 {
-                    fake = this.tvMeetings.Nodes[0].Nodes.Add(s.GetMeeting(sKey).ScoId, sKey, 1, 1);
-                    fake.Tag = s.GetMeeting(sKey);
+                    node = this.tvMeetings.Nodes[0].Nodes.Add(s.GetMeeting(sKey).ScoId, sKey, 1, 1);
+                    node.Tag = s.GetMeeting(sKey);
                 }
             }
           
@@ -330,12 +328,12 @@ namespace ConnectOutlookAddIn
             }
         }
 
-        private void UpdateNot()
+        private void ShowOwnMeetings()
         {
             Session s = Session.GetSession();
             if (this.InvokeRequired)
             {
-                updateNotDelegate d = new updateNotDelegate(this.UpdateNot);
+                showOwnMeetingsDelegate d = new showOwnMeetingsDelegate(this.ShowOwnMeetings);
                 this.Invoke(d, new object[] { });
                 return;
             }
@@ -460,7 +458,7 @@ namespace ConnectOutlookAddIn
                     if (!entry.Value.IsMeeting())
                     {
                         node = this.tvMeetings.Nodes.Add(entry.Value.ScoId, entry.Value.Name, 0, 0);
-                        node.Tag = entry.Value as Meeting;
+                        node.Tag = entry.Value;
                         this.getChildren(node);
                     }
                 }
@@ -484,7 +482,7 @@ namespace ConnectOutlookAddIn
         private void getChildren(TreeNode node)
         {
             Session s = Session.GetSession();
-            TreeNode node1 = null;
+            TreeNode childNode = null;
             Meeting meet = (Meeting)node.Tag;
 
             foreach (KeyValuePair<string, Meeting> entry in s.meetingsTable)
@@ -493,15 +491,15 @@ namespace ConnectOutlookAddIn
                 {
                     if (entry.Value.IsMeeting())
                     {
-                        node1 = node.Nodes.Add(entry.Value.ScoId, entry.Value.Name, 1, 1);
+                        childNode = node.Nodes.Add(entry.Value.ScoId, entry.Value.Name, 1, 1);
                     }
                     else
                     {
-                        node1 = node.Nodes.Add(entry.Value.ScoId, entry.Value.Name, 0, 0);
+                        childNode = node.Nodes.Add(entry.Value.ScoId, entry.Value.Name, 0, 0);
                     }
 
-                    node1.Tag = entry.Value as Meeting;
-                    this.getChildren(node1);
+                    childNode.Tag = entry.Value;
+                    this.getChildren(childNode);
                 }
             }
         }
