@@ -141,9 +141,8 @@ namespace ConnectOutlookAddIn
                     Hide();
 
                     //user might have renamed the meeting..update our list.
-                    Remoting r = new Remoting();
-                    session.PopulateMeetingsWithFolders(r.GetUserMeetingsWithFolders());
-                    session.CombineMeetingsList(r.GetUserMeetings());
+                    session.PopulateMeetingsWithFolders(rManager.GetUserMeetingsWithFolders());
+                    session.CombineMeetingsList(rManager.GetUserMeetings());
                     Outlook.Application application = Globals.ThisAddIn.Application.ActiveExplorer().Application;
                     Outlook.AppointmentItem oAppointment = (Outlook.AppointmentItem)application.ActiveInspector().CurrentItem;
 
@@ -174,9 +173,8 @@ namespace ConnectOutlookAddIn
             Hide();
 
             //user might have renamed the meeting..update our list.
-            Remoting r1 = new Remoting();
-            session.PopulateMeetingsWithFolders(r1.GetUserMeetingsWithFolders());
-            session.CombineMeetingsList(r1.GetUserMeetings());
+            session.PopulateMeetingsWithFolders(rManager.GetUserMeetingsWithFolders());
+            session.CombineMeetingsList(rManager.GetUserMeetings());
 
             // With no owner and no ribbon caller, a new appointment is created and shown without
             // blocking.
@@ -326,11 +324,10 @@ namespace ConnectOutlookAddIn
 
                 PopulateAudioUI();
             }
-            catch (Exception ee)
+            catch (Exception)
             {
                 MessageBox.Show(session.LoadStringFromResource("PopulateAudioProfilesError"), "Adobe Connect Outlook Add-in");
                 CloseDialog();
-                ee.ToString();
                 return;
             }
         }
@@ -374,12 +371,12 @@ namespace ConnectOutlookAddIn
             // "None" is always item 0 and the default selection. CreateRoom matches the same
             // resource string to decide whether to send a profile.
             cbxAudio.Items.Add(session.LoadStringFromResource("None"));
-            foreach (KeyValuePair<string, AudioProfile> var in session.audioProfiles)
+            foreach (KeyValuePair<string, AudioProfile> profile in session.audioProfiles)
             {
                 cbxAudio.BeginUpdate();
                 // Profiles are listed by their dictionary key. CreateRoom uses that key to look up
                 // the profile ID.
-                cbxAudio.Items.Add(var.Key);
+                cbxAudio.Items.Add(profile.Key);
                 cbxAudio.EndUpdate();
             }
             cbxAudio.SelectedItem = cbxAudio.Items[0];
@@ -392,8 +389,8 @@ namespace ConnectOutlookAddIn
         {
             if (this.InvokeRequired == true)
             {
-                closeDialogDelegate closeDialog1 = new closeDialogDelegate(CloseDialog);
-                this.Invoke(closeDialog1);
+                closeDialogDelegate d = new closeDialogDelegate(CloseDialog);
+                this.Invoke(d);
                 return;
             }
             this.Close();
