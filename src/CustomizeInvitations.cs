@@ -1,15 +1,11 @@
 using System;
-using System.ComponentModel;
 using System.Diagnostics;
-using System.Drawing;
 using System.Reflection;
-using System.Resources;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace ConnectOutlookAddIn
 {
-    using System.CodeDom.Compiler;
     using System.Runtime.CompilerServices;
     using ConnectOutlookAddIn.Properties;
 
@@ -306,40 +302,40 @@ namespace ConnectOutlookAddIn
                 // Set before the list is rebuilt. Otherwise setting SelectedIndex would prompt a
                 // save and start SetInvitationWorker for the same room.
                 bVisibleChanged = true;
-                Session wsSession = Session.GetSession();
+                Session session = Session.GetSession();
 
                 // The meeting lists are refetched only once after a room was created elsewhere;
                 // the flag is then cleared.
-                if (wsSession.bCreateRoomHelper == true)
+                if (session.bCreateRoomHelper == true)
                 {
                     Remoting s = new Remoting();
-                    wsSession.PopulateMeetingsWithFolders(s.GetUserMeetingsWithFolders());
-                    wsSession.CombineMeetingsList(s.GetUserMeetings());
-                    wsSession.bCreateRoomHelper = false;
+                    session.PopulateMeetingsWithFolders(s.GetUserMeetingsWithFolders());
+                    session.CombineMeetingsList(s.GetUserMeetings());
+                    session.bCreateRoomHelper = false;
                 }
 
                 cbxCurrentRoom.Items.Clear();
-                for (int i = 0; i < wsSession.sortedMeetings.Count; i++)
+                for (int i = 0; i < session.sortedMeetings.Count; i++)
                 {
                     cbxCurrentRoom.BeginUpdate();
-                    cbxCurrentRoom.Items.Add(wsSession.sortedMeetings[i]);
+                    cbxCurrentRoom.Items.Add(session.sortedMeetings[i]);
                     cbxCurrentRoom.EndUpdate();
                 }
 
                 // FindStringExact returns -1 when the current room is not listed, which leaves no
                 // selection.
-                cbxCurrentRoom.SelectedIndex = cbxCurrentRoom.FindStringExact(wsSession.SCurrentRoom.Name);
-                string text = XMLConfig.GetCustomInvitationFromXML(ref wsSession.config, wsSession.SHost, wsSession.SCurrentRoom.Name);
+                cbxCurrentRoom.SelectedIndex = cbxCurrentRoom.FindStringExact(session.SCurrentRoom.Name);
+                string text = XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, session.SCurrentRoom.Name);
                 if (!String.IsNullOrEmpty(text))
                 {
                     // This is a one-shot request to rewrite the stored text with the session's
                     // current dial-in values. FlagChangedInvitation makes the next room switch
                     // offer a save even though the baseline equals the box.
-                    if (wsSession.UpdateInvitationText == true)
+                    if (session.UpdateInvitationText == true)
                     {
-                        wsSession.UpdateInvitationText = false;
+                        session.UpdateInvitationText = false;
                         tbxInvitation.Text = UpdateCustomInvitationText(text);
-                        wsSession.FlagChangedInvitation = true;
+                        session.FlagChangedInvitation = true;
                     }
                     else
                     {
@@ -384,10 +380,10 @@ namespace ConnectOutlookAddIn
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            Session wsSession = Session.GetSession();
+            Session session = Session.GetSession();
 
             // The text is stored after EncodeTo64, keyed by host and room name.
-            XMLConfig.SaveCustomInvitationToXML(ref wsSession.config, wsSession.SHost, wsSession.SCurrentRoom.Name, wsSession.EncodeTo64(tbxInvitation.Text));
+            XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.SCurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
             tempInvitation = string.Empty;
             tbxInvitation.Text = string.Empty;
             
@@ -647,8 +643,8 @@ namespace ConnectOutlookAddIn
             {
                 int indexConfNumber = sInvitationText.IndexOf(Session.GetSession().LoadStringFromResource("ConfNumber"));
                 string confNumber = sInvitationText.Substring(indexConfNumber);
-                int indexTmp1 = confNumber.IndexOf("\n");
-                confNumber = confNumber.Substring(0, indexTmp1 + 1);
+                int indexLineEnd = confNumber.IndexOf("\n");
+                confNumber = confNumber.Substring(0, indexLineEnd + 1);
                 // Replace removes every identical occurrence of the line, not just the first.
                 sInvitationText = sInvitationText.Replace(confNumber, "");
             }
@@ -656,10 +652,10 @@ namespace ConnectOutlookAddIn
             if (String.IsNullOrEmpty(Session.GetSession().ParticipantCode) == true && sInvitationText.Contains(Session.GetSession().LoadStringFromResource("ParticipantCode")) == true)
             {
                 int indexPartCode = sInvitationText.IndexOf(Session.GetSession().LoadStringFromResource("ParticipantCode"));
-                string PartCode = sInvitationText.Substring(indexPartCode);
-                int indexTmp1 = PartCode.IndexOf("\n");
-                PartCode = PartCode.Substring(0, indexTmp1 + 1);
-                sInvitationText = sInvitationText.Replace(PartCode, "");
+                string partCode = sInvitationText.Substring(indexPartCode);
+                int indexLineEnd = partCode.IndexOf("\n");
+                partCode = partCode.Substring(0, indexLineEnd + 1);
+                sInvitationText = sInvitationText.Replace(partCode, "");
             }
         
             if (!String.IsNullOrEmpty(Session.GetSession().ConfNumber))
@@ -668,8 +664,8 @@ namespace ConnectOutlookAddIn
                 {
                     int indexConfNumber = sInvitationText.IndexOf(Session.GetSession().LoadStringFromResource("ConfNumber"));
                     string confNumber = sInvitationText.Substring(indexConfNumber);
-                    int indexTmp1 = confNumber.IndexOf("\n");
-                    confNumber = confNumber.Substring(0, indexTmp1);
+                    int indexLineEnd = confNumber.IndexOf("\n");
+                    confNumber = confNumber.Substring(0, indexLineEnd);
                     // Example: "L 111\nX" with ConfNumber "222" becomes "L 222\nX".
                     sInvitationText = sInvitationText.Replace(confNumber, Session.GetSession().LoadStringFromResource("ConfNumber") + " " + Session.GetSession().ConfNumber);
                 }
@@ -684,11 +680,11 @@ namespace ConnectOutlookAddIn
             {
                 if (sInvitationText.Contains(Session.GetSession().LoadStringFromResource("ParticipantCode")))
                 {
-                    int indexConfNumber = sInvitationText.IndexOf(Session.GetSession().LoadStringFromResource("ParticipantCode"));
-                    string confNumber = sInvitationText.Substring(indexConfNumber);
-                    int indexTmp1 = confNumber.IndexOf("\n");
-                    confNumber = confNumber.Substring(0, indexTmp1);
-                    sInvitationText = sInvitationText.Replace(confNumber, Session.GetSession().LoadStringFromResource("ParticipantCode") + " " + Session.GetSession().ParticipantCode);
+                    int indexPartCode = sInvitationText.IndexOf(Session.GetSession().LoadStringFromResource("ParticipantCode"));
+                    string partCode = sInvitationText.Substring(indexPartCode);
+                    int indexLineEnd = partCode.IndexOf("\n");
+                    partCode = partCode.Substring(0, indexLineEnd);
+                    sInvitationText = sInvitationText.Replace(partCode, Session.GetSession().LoadStringFromResource("ParticipantCode") + " " + Session.GetSession().ParticipantCode);
                 }
                 else
                 {
