@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Drawing;
 using System.Resources;
 using System.Security.Permissions;
-using ConnectOutlookAddIn;
 
 namespace ConnectOutlookAddIn
 {
@@ -188,13 +187,13 @@ namespace ConnectOutlookAddIn
                GetWindowText(hwnd, sb, 256);
                var name = sb.ToString();
 
-               var outlookWindow = new Rect();
-               GetWindowRect(hwnd, ref outlookWindow);
+               var childRect = new Rect();
+               GetWindowRect(hwnd, ref childRect);
 
                // A visible (non-zero height) matching child whose caption lacks "Calendar" marks
                // the view as shared; the match is case-sensitive and depends on the caption text
                // of the UI language.
-               if (outlookWindow.Height > 0 && (!name.Contains("Calendar")))
+               if (childRect.Height > 0 && (!name.Contains("Calendar")))
                    bIsSharedCalendar = true;
                else
                    bIsSharedCalendar = false;
@@ -222,9 +221,8 @@ namespace ConnectOutlookAddIn
             url = " " + url + " ";
             System.Windows.Forms.Clipboard.Clear();
             System.Windows.Forms.Clipboard.SetText(url);
-            string strLnk;
-            strLnk = System.Windows.Forms.InputLanguage.CurrentInputLanguage.Culture.ToString();
-            if (strLnk.Contains("ru"))
+            string inputCulture = System.Windows.Forms.InputLanguage.CurrentInputLanguage.Culture.ToString();
+            if (inputCulture.Contains("ru"))
             {
                 // The clipboard text is typed out character by character instead of pasted when
                 // the input language culture name contains "ru"; +, ^, %, ~, braces, brackets and
@@ -311,7 +309,6 @@ namespace ConnectOutlookAddIn
                         Microsoft.Office.Interop.Outlook.AppointmentItem olMeeting = (Microsoft.Office.Interop.Outlook.AppointmentItem)outlookApp.ActiveInspector().CurrentItem;
                         var delegatedMeetingsForm = new InvitationsMeetingRooms();
                         delegatedMeetingsForm.isDelegate = true;
-                        delegatedMeetingsForm.ribbonFlag = true;
                         delegatedMeetingsForm.ribbonFlag = true;
                         delegatedMeetingsForm.Show();
 
@@ -447,7 +444,7 @@ namespace ConnectOutlookAddIn
 
             static public System.Drawing.Image PictureDispToImage(stdole.IPictureDisp picture)
             {
-                return (System.Drawing.Image)GetPictureFromIPicture(picture);
+                return GetPictureFromIPicture(picture);
             }
         }
 
