@@ -1,6 +1,4 @@
 using System.Collections;
-using System.Windows.Forms;
-using System.Xml.Serialization;
 
 namespace ConnectOutlookAddIn
 {
