@@ -179,7 +179,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>The item window.</summary>
     internal sealed class InspectorWindow : Form
     {
-        private readonly Inspector inspector;
         private readonly ItemCore item;
         private readonly TextBox subject, location, body;
         private bool updating;
@@ -188,7 +187,6 @@ namespace Microsoft.Office.Interop.Outlook
 
         public InspectorWindow(Inspector inspector, ItemCore item)
         {
-            this.inspector = inspector;
             this.item = item;
             Text = inspector.Caption;
             Size = new Size(760, 560);
