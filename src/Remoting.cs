@@ -924,36 +924,34 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public string ExtractConferenceNumber(string HTMLCode, ref string sPage)
         {
-            string startTag = "";
-
-            string endTag = "";
-            string HTMLout = "";
-            string HTMLpageleft = "";
+            string restOfPage = "";
+            string secondCellText = "";
+            string nextCellText = "";
 
 
             if (HTMLCode.Contains("border-spacing:0px;\">"))
             {
                 var p = HTMLCode.IndexOf("border-spacing:0px;\">");
-                startTag = HTMLCode.Substring(p + ("border-spacing:0px;\">").Length);
+                var fromFirstCell = HTMLCode.Substring(p + ("border-spacing:0px;\">").Length);
 
-                var p1 = startTag.IndexOf("border-spacing:0px;\">");
-                endTag = startTag.Substring(p1 + ("border-spacing:0px;\">").Length);
+                var p1 = fromFirstCell.IndexOf("border-spacing:0px;\">");
+                restOfPage = fromFirstCell.Substring(p1 + ("border-spacing:0px;\">").Length);
 
-                var p2 = endTag.IndexOf("</td>");
-                HTMLout = endTag.Substring(0, p2);
+                var p2 = restOfPage.IndexOf("</td>");
+                secondCellText = restOfPage.Substring(0, p2);
 
-                if (endTag.Contains("border-spacing:0px;\">"))
+                if (restOfPage.Contains("border-spacing:0px;\">"))
                 {
-                    p = endTag.IndexOf("border-spacing:0px;\">");
-                    endTag = endTag.Substring(p + ("border-spacing:0px;\">").Length);
+                    p = restOfPage.IndexOf("border-spacing:0px;\">");
+                    restOfPage = restOfPage.Substring(p + ("border-spacing:0px;\">").Length);
 
-                    p2 = endTag.IndexOf("</td>");
-                    HTMLpageleft = endTag.Substring(0, p2);
+                    p2 = restOfPage.IndexOf("</td>");
+                    nextCellText = restOfPage.Substring(0, p2);
                 }
             }
 
-            sPage = endTag;
-            return UserDefinedFunctions.HtmlDecoder(HTMLout + HTMLpageleft);
+            sPage = restOfPage;
+            return UserDefinedFunctions.HtmlDecoder(secondCellText + nextCellText);
         }
 
         public string GetConnectUsers()
