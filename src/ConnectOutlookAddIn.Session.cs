@@ -54,7 +54,7 @@ namespace ConnectOutlookAddIn
         /// <summary>Default invitation contents.</summary>
         private string sDefaultInvitationPattern;
         /// <summary>Default meeting room.</summary>
-        private Meeting sCurrentRoom ;
+        private Meeting currentRoom ;
         /// <summary>Account Id of the logged-in user.</summary>
         private string sAccountID;
         /// <summary>Principal Id of the current logged-in user.</summary>
@@ -117,7 +117,7 @@ namespace ConnectOutlookAddIn
         #endregion
 
         /// <summary> Default meeting room instance</summary>
-        private Meeting sDefaultMeetingRoom = new Meeting();
+        private Meeting defaultMeetingRoom = new Meeting();
         /// <summary> Current server</summary>
         private string sCurrentServer = "";
         /// <summary> Restore server from preferences after cancel </summary>
@@ -1092,10 +1092,10 @@ namespace ConnectOutlookAddIn
         /// <summary>
         /// Gets the current meeting room.
         /// </summary>
-        public Meeting SCurrentRoom
+        public Meeting CurrentRoom
         {
-            get { return sCurrentRoom; }
-            set { sCurrentRoom = value; }
+            get { return currentRoom; }
+            set { currentRoom = value; }
         }
 
         /// <summary>
@@ -1130,8 +1130,8 @@ namespace ConnectOutlookAddIn
         /// </summary>
         public Meeting DefaultMeetingRoom
         {
-            get { return sDefaultMeetingRoom; }
-            set { sDefaultMeetingRoom = value; }
+            get { return defaultMeetingRoom; }
+            set { defaultMeetingRoom = value; }
         }
 
         /// <summary>

@@ -129,7 +129,7 @@ namespace ConnectOutlookAddIn
             // Refreshes the meeting lists before looking up the new room by its name.
             session.PopulateMeetingsWithFolders(rManager.GetUserMeetingsWithFolders());
             session.CombineMeetingsList(rManager.GetUserMeetings());
-            session.SCurrentRoom = session.GetMeeting(tbxName.Text);
+            session.CurrentRoom = session.GetMeeting(tbxName.Text);
 
             if (Owner != null || BIsRibbon)
             {

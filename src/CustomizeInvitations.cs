@@ -324,8 +324,8 @@ namespace ConnectOutlookAddIn
 
                 // FindStringExact returns -1 when the current room is not listed, which leaves no
                 // selection.
-                cbxCurrentRoom.SelectedIndex = cbxCurrentRoom.FindStringExact(session.SCurrentRoom.Name);
-                string text = XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, session.SCurrentRoom.Name);
+                cbxCurrentRoom.SelectedIndex = cbxCurrentRoom.FindStringExact(session.CurrentRoom.Name);
+                string text = XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, session.CurrentRoom.Name);
                 if (!String.IsNullOrEmpty(text))
                 {
                     // This is a one-shot request to rewrite the stored text with the session's
@@ -383,7 +383,7 @@ namespace ConnectOutlookAddIn
             Session session = Session.GetSession();
 
             // The text is stored after EncodeTo64, keyed by host and room name.
-            XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.SCurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
+            XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.CurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
             tempInvitation = string.Empty;
             tbxInvitation.Text = string.Empty;
             
@@ -408,21 +408,21 @@ namespace ConnectOutlookAddIn
                     // The flag is cleared before the prompt, so a rewritten text prompts only
                     // once.
                     if (session.FlagChangedInvitation == true) session.FlagChangedInvitation = false;
-                    DialogResult dialogResult = MessageBox.Show(session.LoadStringFromResource("ChangedInvitationPartial") + session.SCurrentRoom.Name + ". " + session.LoadStringFromResource("SaveChangedInvitation"), "Adobe Connect Outlook Add-in", MessageBoxButtons.YesNo);
+                    DialogResult dialogResult = MessageBox.Show(session.LoadStringFromResource("ChangedInvitationPartial") + session.CurrentRoom.Name + ". " + session.LoadStringFromResource("SaveChangedInvitation"), "Adobe Connect Outlook Add-in", MessageBoxButtons.YesNo);
                     if (dialogResult == DialogResult.Yes)
                     {
-                        // This saves under the room being left, because SCurrentRoom is switched
+                        // This saves under the room being left, because CurrentRoom is switched
                         // only below; keep this order.
-                        XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.SCurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
+                        XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.CurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
                     }
                 }
             }
 
             // SelectedItem must be non-null here; ToString gives the room name passed to
             // GetMeeting.
-            session.SCurrentRoom = session.GetMeeting(cbxCurrentRoom.SelectedItem.ToString());
+            session.CurrentRoom = session.GetMeeting(cbxCurrentRoom.SelectedItem.ToString());
             // Read on the UI thread and handed to SetInvitationWorker through this field.
-            sCustomInvitation = XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, session.SCurrentRoom.Name);
+            sCustomInvitation = XMLConfig.GetCustomInvitationFromXML(ref session.config, session.SHost, session.CurrentRoom.Name);
 
             loadingCircleMacOSX.Active = true;
             loadingCircleMacOSX.Visible = true;
@@ -526,7 +526,7 @@ namespace ConnectOutlookAddIn
         {
             Session session = Session.GetSession();
             SetControlsCurrentRoomState(false);
-            SetInvitationText(session.CreateDefaultInvitationForMeeting(session.SCurrentRoom.Name));
+            SetInvitationText(session.CreateDefaultInvitationForMeeting(session.CurrentRoom.Name));
             SetControlsCurrentRoomState(true);
         }
 
@@ -546,7 +546,7 @@ namespace ConnectOutlookAddIn
             else
             {
                 SetControlsCurrentRoomState(false);
-                SetInvitationText(session.CreateDefaultInvitationForMeeting(session.SCurrentRoom.Name));
+                SetInvitationText(session.CreateDefaultInvitationForMeeting(session.CurrentRoom.Name));
             }
             SetTempInvitationText();
             SetControlsCurrentRoomState(true);
@@ -560,10 +560,10 @@ namespace ConnectOutlookAddIn
             {
                 if (!string.IsNullOrEmpty(tempInvitation))
                 {
-                    DialogResult dialogResult = MessageBox.Show(session.LoadStringFromResource("ChangedInvitationPartial") + session.SCurrentRoom.Name + ". " + session.LoadStringFromResource("SaveChangedInvitation"), "Adobe Connect Outlook Add-in", MessageBoxButtons.YesNo);
+                    DialogResult dialogResult = MessageBox.Show(session.LoadStringFromResource("ChangedInvitationPartial") + session.CurrentRoom.Name + ". " + session.LoadStringFromResource("SaveChangedInvitation"), "Adobe Connect Outlook Add-in", MessageBoxButtons.YesNo);
                     if (dialogResult == DialogResult.Yes)
                     {
-                        XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.SCurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
+                        XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.CurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
                     }
                 }
             }
@@ -580,7 +580,7 @@ namespace ConnectOutlookAddIn
         {
             Session session = Session.GetSession();
             // This saves unconditionally, with no prompt.
-            XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.SCurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
+            XMLConfig.SaveCustomInvitationToXML(ref session.config, session.SHost, session.CurrentRoom.Name, session.EncodeTo64(tbxInvitation.Text));
             ExtractAudioSettings(tbxInvitation.Text);
 
             this.Hide();
@@ -607,11 +607,11 @@ namespace ConnectOutlookAddIn
                 int iEnd = tmpstr.IndexOf("\n");
                 session.ConfNumber = tmpstr.Substring(1, iEnd);
                 // meetingsTable must hold the current room's ScoId.
-                session.meetingsTable[session.SCurrentRoom.ScoId].ConferenceNumber = session.ConfNumber.TrimEnd('\n');
+                session.meetingsTable[session.CurrentRoom.ScoId].ConferenceNumber = session.ConfNumber.TrimEnd('\n');
             }
             else
             {
-                session.meetingsTable[session.SCurrentRoom.ScoId].ConferenceNumber = "";
+                session.meetingsTable[session.CurrentRoom.ScoId].ConferenceNumber = "";
             }
 
             if (sInvitationText.Contains(session.LoadStringFromResource("ParticipantCode")))
@@ -621,11 +621,11 @@ namespace ConnectOutlookAddIn
                 tmpstr = tmpstr.Substring(iStart + session.LoadStringFromResource("ParticipantCode").Length);
                 int iEnd = tmpstr.IndexOf("\n");
                 session.ParticipantCode = tmpstr.Substring(1, iEnd);
-                session.meetingsTable[session.SCurrentRoom.ScoId].ParticipantCode = session.ParticipantCode.TrimEnd('\n');
+                session.meetingsTable[session.CurrentRoom.ScoId].ParticipantCode = session.ParticipantCode.TrimEnd('\n');
             }
             else
             {
-                session.meetingsTable[session.SCurrentRoom.ScoId].ParticipantCode = "";
+                session.meetingsTable[session.CurrentRoom.ScoId].ParticipantCode = "";
             }
         }
 

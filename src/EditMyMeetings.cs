@@ -121,7 +121,7 @@ namespace ConnectOutlookAddIn
                     XMLConfig.AddDefaultMeetingToXML(ref session.config, tbxCurrentServer.Text, session.DefaultMeetingRoom.Name);
                     try
                     {
-                        session.SCurrentRoom = GetCurrentlySelectedTreeItem();
+                        session.CurrentRoom = GetCurrentlySelectedTreeItem();
                         this.Hide();
                         // Index 1 of OwnedForms is the one shown for customizing invitations, so
                         // the ownership order matters here as well.
