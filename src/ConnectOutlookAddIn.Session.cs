@@ -104,7 +104,7 @@ namespace ConnectOutlookAddIn
 
         #region "LoginRequest"
         /// <summary>Flag that indicates if the current user is logged in.</summary>
-        public bool bIsLogedIn = true;
+        public bool bIsLoggedIn = true;
         #endregion
 
         #region "AudioProfiles"
@@ -254,7 +254,7 @@ namespace ConnectOutlookAddIn
         #endregion
 
 
-        #region Direcotry and file methods
+        #region Directory and file methods
 
         /// <summary>
         /// Gets (and creates if needed) local app data path for Connect Outlook Add-in

@@ -316,7 +316,7 @@ namespace ConnectOutlookAddIn
                         return;
                     }
                     session.BIsAdminServer = false;
-                    session.bIsLogedIn = true;
+                    session.bIsLoggedIn = true;
                     session.SLoginName = session.GetUserNameFromRegistry();
                     session.PopulateMeetingsWithFolders(rManager.GetUserMeetingsWithFolders());
                     session.CombineMeetingsList(rManager.GetUserMeetings());

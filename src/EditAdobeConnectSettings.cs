@@ -72,7 +72,7 @@ namespace ConnectOutlookAddIn
             this.textBoxLogin.Text = meetingPluginSession.GetUserNameFromRegistry();
             this.textBoxPassword.Text = meetingPluginSession.GetUserPasswordFromRegistry();
             
-            meetingPluginSession.bIsLogedIn = false;
+            meetingPluginSession.bIsLoggedIn = false;
             
             this.Hide();
         }
@@ -388,7 +388,7 @@ namespace ConnectOutlookAddIn
 
                 meetingPluginSession.bPrefChangedServer = false;
                 meetingPluginSession.BIsAdminServer = false;
-                meetingPluginSession.bIsLogedIn = true;
+                meetingPluginSession.bIsLoggedIn = true;
 
                 Globals.ThisAddIn.EnableButtons();
 
@@ -470,7 +470,7 @@ namespace ConnectOutlookAddIn
 
                 meetingPluginSession.bPrefChangedServer = false;
                 meetingPluginSession.BIsAdminServer = false;
-                meetingPluginSession.bIsLogedIn = true;
+                meetingPluginSession.bIsLoggedIn = true;
 
                 Globals.ThisAddIn.EnableButtons();
 

@@ -206,7 +206,7 @@ namespace ConnectOutlookAddIn
                 // Session state is marked as logged in only after LogIn succeeds. A failed login
                 // closes the dialog and leaves these values untouched.
                 s.BIsAdminServer = false;
-                s.bIsLogedIn = true;
+                s.bIsLoggedIn = true;
                 s.SLoginName = s.GetUserNameFromRegistry();
 
                 s.PopulateMeetingsWithFolders(r.GetUserMeetingsWithFolders());

@@ -14,7 +14,7 @@ namespace ConnectOutlookAddIn
     class Remoting
     {
         private Session session = Session.GetSession();
-        #region Constructers
+        #region Constructors
 
         public Remoting()
         {
